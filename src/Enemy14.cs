@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// 汚れ13_1
+/// </summary>
+public class Enemy14 : Enemy6
+{
+}

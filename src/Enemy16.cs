@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 小判鮫敵2
+/// </summary>
+public class Enemy16 : Enemy8
+{
+}

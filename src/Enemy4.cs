@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// 汚れ４
+/// </summary>
+public class Enemy4 : EnemyBase
+{
+}
