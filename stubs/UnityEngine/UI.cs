@@ -1,0 +1,64 @@
+// Stand-in for Unity's UI (UnityEngine.UI): Graphic, MaskableGraphic, Text, Image and Slider.
+// Nothing is drawn; they hold the state the game sets and reads.
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : MonoBehaviour
+	{
+		public Color color { get; set; } = Color.white;
+
+		/// <summary>The transform, which is a RectTransform on every object here.</summary>
+		public RectTransform rectTransform
+		{
+			get { return transform as RectTransform; }
+		}
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text { get; set; } = string.Empty;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		private float fill = 1f;
+
+		public Sprite sprite { get; set; }
+
+		/// <summary>From 0 to 1; set values are clamped.</summary>
+		public float fillAmount
+		{
+			get { return fill; }
+			set { fill = Mathf.Clamp01(value); }
+		}
+	}
+
+	/// <summary>A slider: value is kept between minValue and maxValue (0 and 1 until set).</summary>
+	public class Slider : MonoBehaviour
+	{
+		private float current;
+		private float min;
+		private float max = 1f;
+
+		public float minValue
+		{
+			get { return min; }
+			set { min = value; this.value = current; }
+		}
+
+		public float maxValue
+		{
+			get { return max; }
+			set { max = value; this.value = current; }
+		}
+
+		public float value
+		{
+			get { return current; }
+			set { current = Mathf.Clamp(value, min, max); }
+		}
+	}
+}
