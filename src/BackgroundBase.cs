@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cross;
 
 /// <summary>
 /// 背景ベース

@@ -56,7 +56,7 @@ public class Enemy2 : EnemyBase
     {
         base.Scroll();
 
-        _time += Time.deltaTime * _sign;
+        _time += UnityEngine.Time.deltaTime * _sign;
 
         // 周期
         float periodic = _time / time * 4;

@@ -73,7 +73,7 @@ public class Enemy5 : EnemyBase
         float move = _idleTaeget - transform.position.y;
 
         // The step is clamped so the enemy stops exactly on the target instead of overshooting.
-        float distance = Idle.x * Time.deltaTime / Idle.y;
+        float distance = Idle.x * UnityEngine.Time.deltaTime / Idle.y;
 
         if (Mathf.Abs(move) < Mathf.Abs(distance))
         {
@@ -96,7 +96,7 @@ public class Enemy5 : EnemyBase
         var transition = Transition(Launch, IdleUpdate);
 
         // X方向に移動
-        float move = Launch.x * Time.deltaTime / Launch.y;
+        float move = Launch.x * UnityEngine.Time.deltaTime / Launch.y;
 
         transform.AddPositionX(-move);
 
@@ -128,7 +128,7 @@ public class Enemy5 : EnemyBase
     protected bool Transition(Vector2 move, System.Action next)
     {
         // Shared by both phases: the state switches once _time reaches move.y, and _time resets.
-        _time += Time.deltaTime;
+        _time += UnityEngine.Time.deltaTime;
 
         bool ret = move.y <= _time;
 

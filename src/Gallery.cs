@@ -6,7 +6,7 @@ using UI = UnityEngine.UI;
 /// <summary>
 /// ギャラリー画面
 /// </summary>
-public class Gallery : LifecycleBase
+public class Gallery : SceneBase
 {
 	/// <summary>
 	/// チャプター画面オブジェクト

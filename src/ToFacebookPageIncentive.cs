@@ -95,7 +95,7 @@ public class ToFacebookPageIncentive : ToFacebookPage
 			// the server, the cache view and PlayerData alike.
 			pearl += incentiveValue;
 			//サーバーにも保存
-			Service.UpdateInt(CacheEntity.ParameterType.Currency, Utility.GenerateId, pearl);
+			Service.UpdateInt((int)Service.UserIntType.Cache, Utility.GenerateId, pearl, null, null, null);
 			CacheView.Update(pearl);
 			PlayerData.Pearl = pearl;
 			//パール生成開始

@@ -74,7 +74,7 @@ namespace Cross
 		{
 			get
 			{
-				return Cross.Utility.GenerateId;
+				return global::Utility.GenerateId;
 			}
 		}
 

@@ -1,0 +1,10 @@
+namespace Cross.Android
+{
+	/// <summary>
+	/// A notice's incentive, as the server numbers it.
+	/// </summary>
+	public enum DialogIncentiveType
+	{
+		None,
+	}
+}

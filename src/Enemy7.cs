@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// 汚れ７
+/// </summary>
+public class Enemy7 : EnemyBase
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// シーン切り替えの演出
+/// </summary>
+public enum SceneEffectName
+{
+	/// <summary>
+	/// フェード
+	/// </summary>
+	Fade,
+}
