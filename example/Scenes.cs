@@ -48,6 +48,11 @@ public static partial class Scenes
 	/// </summary>
 	static partial void RegisterGame();
 
+	/// <summary>
+	/// The Cross library's objects each scene holds (CrossObjects.cs).
+	/// </summary>
+	static partial void CrossObjects();
+
 	#endregion
 
 	#region シーン
@@ -58,6 +63,7 @@ public static partial class Scenes
 	private static void BuildMap()
 	{
 		Database();
+		CrossObjects();
 
 		MeshRenderer background = Make( "Background", null, 0, 0, 0, 1280 / PixelsPerUnit, 2272 / PixelsPerUnit ).AddComponent<MeshRenderer>();
 
@@ -137,6 +143,7 @@ public static partial class Scenes
 	private static void BuildStory()
 	{
 		Database();
+		CrossObjects();
 
 		MakeCamera( "StoryCamera" );
 
@@ -158,6 +165,7 @@ public static partial class Scenes
 	private static void BuildGallery()
 	{
 		Database();
+		CrossObjects();
 
 		MakeCamera( "GalleryCamera" );
 
