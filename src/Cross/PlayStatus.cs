@@ -84,7 +84,7 @@ namespace Cross
 			Service.InsertCommonHistory(
 				( int? )commonHistoryType
 				, Utility.GenerateId
-				, null, null
+				, string02, string03
 				, int01
 				, int02, int03, int04, int05, int06, int07, int08, int09, int10
 				, int11, int12, int13, int14, int15, int16, int17, int18, int19, int20

@@ -251,7 +251,7 @@ namespace Cross.Android {
 								, id
 							)
 							, dto.centerActive == 0 ? null : new AlertDialog.Paramater.Button(//中央ボタン
-								dto.centerText
+								dto.centerTextEn
 								, gameObject
 								, "CenterButtonListner"
 								, id
@@ -323,8 +323,7 @@ namespace Cross.Android {
 		
 		protected virtual void OnCenterButton(DialogJsonObject.DialogDto dialogDto) {
 			if(dialogDto == null) { return; }
-			// Center and right buttons take their int and string values from the left fields.
-			OnCommonButton (dialogDto.centerType, dialogDto.leftInt, dialogDto.leftString);
+			OnCommonButton (dialogDto.centerType, dialogDto.centerInt, dialogDto.centerString);
 		}
 
 		public virtual void OnRightButton() {
@@ -333,7 +332,7 @@ namespace Cross.Android {
 
 		protected virtual void OnRightButton(DialogJsonObject.DialogDto dialogDto) {
 			if(dialogDto == null) { return; }
-			OnCommonButton (dialogDto.rightType, dialogDto.leftInt, dialogDto.leftString);
+			OnCommonButton (dialogDto.rightType, dialogDto.rightInt, dialogDto.rightString);
 		}
 
 		private void OnCommonButton(int? buttonType, int? _int, string _string) {
