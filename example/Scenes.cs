@@ -37,6 +37,7 @@ public static partial class Scenes
 
 	public static void Register()
 	{
+		Device();
 		Host.RegisterScene( "Map", BuildMap );
 		Host.RegisterScene( "Story", BuildStory );
 		Host.RegisterScene( "Gallery", BuildGallery );
@@ -104,7 +105,9 @@ public static partial class Scenes
 		GameObject cacheView = Make( "CacheView", ui, 2.4f, 5.2f, 5 );
 		Set( cacheView.AddComponent<CacheView>(), "cache", Label( "CacheText", cacheView.transform, 0, 0, "0" ) );
 
-		GameObject stageDataView = Make( "StageDataView", ui, 0, -3, 5 );
+		// The debug panel DebugActiveButton hides and shows; StageDataView in it switches itself off outside debug builds.
+		GameObject debugPanel = Make( "DebugPanel", ui, 0, 0, 5 );
+		GameObject stageDataView = Make( "StageDataView", debugPanel.transform, 0, -3, 0 );
 		StageDataView view = stageDataView.AddComponent<StageDataView>();
 		Set( view, "stage", 5 );
 		Set( view, "text", Label( "StageDataText", stageDataView.transform, 0, 0, string.Empty ) );
@@ -113,7 +116,7 @@ public static partial class Scenes
 		debugButton.AddComponent<Image>();
 		DebugActiveButton debug = debugButton.AddComponent<DebugActiveButton>();
 		Set( debug, "text", Label( "DebugActiveButtonText", debugButton.transform, 0, 0, string.Empty ) );
-		Set( debug, "target", new GameObject[] { stageDataView } );
+		Set( debug, "target", new GameObject[] { debugPanel } );
 
 		// Stage 1 at the bottom of the map, each next one further up.
 		float[,] positions = { { -2, -8 }, { 1.5f, -5 }, { -1, -1 }, { 2, 3 }, { -1.5f, 7 } };
