@@ -172,6 +172,8 @@ public static class Program
 		Transform t = target.transform;
 		string text = string.Join(" | ", target.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(x => x.text));
 		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "show: {0} active={1} position=({2:0.##}, {3:0.##}, {4:0.##}) scale=({5:0.##}, {6:0.##}) text={7}",
-			target.name, target.activeInHierarchy, t.position.x, t.position.y, t.position.z, t.localScale.x, t.localScale.y, text));
+			target.name, target.activeInHierarchy, t.position.x, t.position.y, t.position.z, t.localScale.x, t.localScale.y, text)
+			+ (target.GetComponent<UnityEngine.UI.Image>() != null ? string.Format(CultureInfo.InvariantCulture, " fill={0:0.##}", target.GetComponent<UnityEngine.UI.Image>().fillAmount) : string.Empty)
+			+ (target.GetComponent<Renderer>() != null ? string.Format(CultureInfo.InvariantCulture, " offset={0:0.##}", target.GetComponent<Renderer>().sharedMaterial.GetTextureOffset("_MainTex").x) : string.Empty));
 	}
 }

@@ -171,6 +171,12 @@ public class GameScene : SceneBase
 		Star2 = 0;
 		Star3 = 0;
 
+		// シーンを直接読み込んだ時は攻略中のステージ
+		if ( Stage <= 0 )
+		{
+			Stage = PlayerData.LoadCurrentStage();
+		}
+
 		PlayerData.PlayStage( Stage );
 
 		List<StageDto> rows = MainDatabaseController.Stage.Load( Stage );

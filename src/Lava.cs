@@ -27,6 +27,8 @@ public class Lava : LifecycleBase
         _area = area;
         Damage = damage;
 
+        // 複製元（敵の中の見本）は非表示なので、撃たれたものを表示する
+        gameObject.SetActive(true);
         base.Initialize();
     }
 

@@ -404,7 +404,7 @@ public class MyPlayer : StageElementBase
         var v = Time.deltaTime * openingSpeed * vector.normalized / 100;
         gameObject.transform.position += new Vector3(v.x, v.y, 0);
 
-        if (Mathf.Abs(vector.sqrMagnitude) <= Mathf.Abs(v.sqrMagnitude))
+        if (vector.magnitude <= Time.deltaTime * openingSpeed / 100)
         {
             TouchTrigger = true;
             TapPosiotin = transform.position;
