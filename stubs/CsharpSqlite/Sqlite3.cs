@@ -36,10 +36,8 @@ namespace Community.CsharpSqlite
 		public class sqlite3_vtab_cursor { }
 		public class sqlite3_index_info { }
 		public class sqlite3_context { }
-		public class sqlite3_value { }
 		public class Mem { }
-		public delegate void dxFunc(sqlite3_context ctx, int n, sqlite3_value[] apVal);
-		public delegate void dxDel(ref string pDelArg);
+		public delegate void dxFunc();
 
 		#endregion
 
@@ -118,35 +116,14 @@ namespace Community.CsharpSqlite
 			return SQLitePCL.raw.sqlite3_bind_int(pStmt.handle, i, iValue);
 		}
 
-		/// <summary>
-		/// nData と xDel は使わない。zData が null なら NULL を束縛する
-		/// </summary>
-		public static int sqlite3_bind_text(Vdbe pStmt, int i, string zData, int nData, dxDel xDel)
-		{
-			return SQLitePCL.raw.sqlite3_bind_text(pStmt.handle, i, zData);
-		}
-
 		public static int sqlite3_step(Vdbe pStmt)
 		{
 			return SQLitePCL.raw.sqlite3_step(pStmt.handle);
 		}
 
-		public static int sqlite3_column_count(Vdbe pStmt)
-		{
-			return SQLitePCL.raw.sqlite3_column_count(pStmt.handle);
-		}
-
 		public static int sqlite3_column_int(Vdbe pStmt, int i)
 		{
 			return SQLitePCL.raw.sqlite3_column_int(pStmt.handle, i);
-		}
-
-		/// <summary>
-		/// NULL の列は null
-		/// </summary>
-		public static string sqlite3_column_text(Vdbe pStmt, int i)
-		{
-			return SQLitePCL.raw.sqlite3_column_text(pStmt.handle, i).utf8_to_string();
 		}
 
 		public static int sqlite3_finalize(Vdbe pStmt)

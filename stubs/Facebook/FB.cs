@@ -20,13 +20,13 @@ public static class FB
 
 	public static string UserId { get; private set; }
 
-	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
+	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
 	{
 		Host.Show("facebook", "init");
 		if (onInitComplete != null) { onInitComplete(); }
 	}
 
-	public static void Login(string scope, FacebookDelegate callback = null)
+	public static void Login(string scope, FacebookDelegate callback)
 	{
 		Host.Show("facebook", "login " + scope);
 		StandInFrame.Later(() =>
@@ -51,8 +51,8 @@ public static class FB
 	/// <summary>
 	/// Answers {"request":"n","to":[...]} with the ids it was sent (none when to is null).
 	/// </summary>
-	public static void AppRequest(string message, string[] to = null, object filters = null, string[] excludeIds = null,
-		int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
+	public static void AppRequest(string message, string[] to, object filters, string[] excludeIds,
+		int? maxRecipients, string data, string title, FacebookDelegate callback)
 	{
 		List<string> ids = new List<string>();
 		foreach (string id in to ?? new string[0]) { ids.Add(Quote(id)); }
@@ -74,7 +74,7 @@ public static class FB
 	/// <summary>
 	/// Answers {"data":[],"query":"...","method":"...", and each form field}.
 	/// </summary>
-	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, WWWForm formData = null)
+	public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData = null)
 	{
 		StringBuilder json = new StringBuilder("{\"data\":[],\"query\":" + Quote(query) + ",\"method\":" + Quote(method.ToString()));
 		string shown = "api " + method + " " + query;

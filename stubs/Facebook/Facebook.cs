@@ -11,7 +11,6 @@ namespace Facebook
 	{
 		GET,
 		POST,
-		DELETE,
 	}
 }
 
@@ -26,17 +25,16 @@ namespace Facebook.MiniJSON
 }
 
 /// <summary>
-/// What a call answers: the JSON text, or an error.
+/// What a call answers: the JSON text (the stand-in has no errors: Error stays null).
 /// </summary>
 public class FBResult
 {
-	public FBResult(string text, string error = null)
+	public FBResult(string text)
 	{
 		Text = text;
-		Error = error;
 	}
 
-	public string Text { get; private set; }
+	public string Text { get; }
 
-	public string Error { get; private set; }
+	public string Error { get; }
 }

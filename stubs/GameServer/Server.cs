@@ -49,7 +49,6 @@ namespace GameServer
 		private static readonly Regex relativeTime = new Regex(@"^now(?:([+-]\d+)([dhm]))?$");
 
 		private readonly int port;
-		private readonly string dataPath;
 		private readonly Dictionary<string, User> users = new Dictionary<string, User>();
 		private JsonObject data;
 		private HttpListener listener;
@@ -78,29 +77,28 @@ namespace GameServer
 			get { return users; }
 		}
 
-		public Server(int port) : this(port, null)
+		/// <summary>
+		/// With the data.json next to the executable.
+		/// </summary>
+		public Server(int port) : this(port, Path.Combine(AppContext.BaseDirectory, "data.json"))
 		{
 		}
 
-		/// <param name="dataPath">data.json; default: next to the executable, else stubs/GameServer/data.json above it.</param>
 		public Server(int port, string dataPath)
 		{
 			this.port = port;
-			this.dataPath = dataPath ?? FindData();
-			data = JsonNode.Parse(File.ReadAllText(this.dataPath)).AsObject();
+			data = JsonNode.Parse(File.ReadAllText(dataPath)).AsObject();
 		}
 
 		#region lifetime
+		/// <summary>
+		/// Listens for every host name: proxied requests name the real server's host.
+		/// </summary>
 		public void Start()
 		{
-			try
-			{
-				listener = Listen("http://*:" + port + "/");
-			}
-			catch (HttpListenerException)
-			{
-				listener = Listen("http://127.0.0.1:" + port + "/");
-			}
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://*:" + port + "/");
+			listener.Start();
 			thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			thread.Start();
 		}
@@ -109,13 +107,7 @@ namespace GameServer
 		{
 			if (listener == null)
 				return;
-			try
-			{
-				listener.Close();
-			}
-			catch (ObjectDisposedException)
-			{
-			}
+			listener.Close();
 			thread.Join(2000);
 			listener = null;
 		}
@@ -135,36 +127,6 @@ namespace GameServer
 			int free = ((IPEndPoint)tcp.LocalEndpoint).Port;
 			tcp.Stop();
 			return free;
-		}
-
-		private static HttpListener Listen(string prefix)
-		{
-			HttpListener l = new HttpListener();
-			l.Prefixes.Add(prefix);
-			try
-			{
-				l.Start();
-			}
-			catch (HttpListenerException)
-			{
-				l.Close();
-				throw;
-			}
-			return l;
-		}
-
-		private static string FindData()
-		{
-			string beside = Path.Combine(AppContext.BaseDirectory, "data.json");
-			if (File.Exists(beside))
-				return beside;
-			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			{
-				string path = Path.Combine(d.FullName, "stubs", "GameServer", "data.json");
-				if (File.Exists(path))
-					return path;
-			}
-			throw new FileNotFoundException("data.json not found", beside);
 		}
 
 		private void Loop()
@@ -204,26 +166,11 @@ namespace GameServer
 		private void Handle(HttpListenerContext context)
 		{
 			HttpListenerRequest request = context.Request;
-			string raw = request.RawUrl ?? "/";
-			string path = raw, query = string.Empty;
 			Uri uri;
-			if (Uri.TryCreate(raw, UriKind.Absolute, out uri))
-			{
-				path = uri.AbsolutePath;
-				query = uri.Query;
-			}
-			else if (raw.Contains('?'))
-			{
-				path = raw.Substring(0, raw.IndexOf('?'));
-				query = raw.Substring(raw.IndexOf('?'));
-			}
-
-			List<KeyValuePair<string, string>> fields = ParseForm(query.TrimStart('?'));
-			if (request.HasEntityBody)
-			{
-				using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
-					fields.AddRange(ParseForm(reader.ReadToEnd()));
-			}
+			string path = Uri.TryCreate(request.RawUrl, UriKind.Absolute, out uri) ? uri.AbsolutePath : request.RawUrl;
+			List<KeyValuePair<string, string>> fields;
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+				fields = ParseForm(reader.ReadToEnd());
 			Dictionary<string, string> form = new Dictionary<string, string>();
 			foreach (KeyValuePair<string, string> pair in fields)
 				form[pair.Key] = pair.Value;
@@ -291,11 +238,11 @@ namespace GameServer
 					if (name == "loadMain")
 						return Serialize(new JsonObject { ["data"] = MainRows(Get(form, "id")) });
 					if (name == "loadServerTime")
-						return Serialize(new JsonObject { ["serverTime"] = Resolve(data["serverTime"] ?? JsonValue.Create("now")) });
+						return Serialize(new JsonObject { ["serverTime"] = Resolve(data["serverTime"]) });
 					break;
 				case "dialog":
 					if (name == "loadDialog")
-						return Serialize(new JsonObject { ["list"] = Resolve(data["dialogs"] ?? new JsonArray()) });
+						return Serialize(new JsonObject { ["list"] = Resolve(data["dialogs"]) });
 					break;
 				case "history":
 					if (name == "insertCommonHistory" || name == "addStageHistoryPlay" || name == "updateStageHistoryContinue" || name == "updateUserDailyHistory")
@@ -406,7 +353,7 @@ namespace GameServer
 		/// </summary>
 		private JsonArray MainRows(string ids)
 		{
-			JsonArray rows = (JsonArray)Resolve(data["main"] ?? new JsonArray());
+			JsonArray rows = (JsonArray)Resolve(data["main"]);
 			if (string.IsNullOrEmpty(ids))
 				return rows;
 			JsonArray chosen = new JsonArray();

@@ -7,7 +7,6 @@ namespace UnityEngine.Advertisements
 	public enum ShowResult
 	{
 		Failed,
-		Skipped,
 		Finished,
 	}
 
@@ -19,11 +18,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		static Advertisement()
-		{
-			Host.Resetting += () => isInitialized = false;
-		}
-
 		public static bool isInitialized { get; private set; }
 
 		/// <summary>
@@ -42,10 +36,15 @@ namespace UnityEngine.Advertisements
 			return isInitialized;
 		}
 
+		internal static void Reset()
+		{
+			isInitialized = false;
+		}
+
 		public static void Show(string zoneId, ShowOptions options)
 		{
 			Host.Show("ad", zoneId ?? "default zone");
-			if (options != null && options.resultCallback != null) { options.resultCallback(ShowResult.Finished); }
+			options.resultCallback(ShowResult.Finished);
 		}
 	}
 }

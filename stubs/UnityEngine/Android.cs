@@ -1,7 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass): a device stand-in. Every call is
 // recorded in Host.AndroidCalls as "class.method(arg, arg)" and shown as "android: ..."; typed calls answer what
-// the host set with Host.SetAndroidAnswer(class, method, value), else default (an object-typed call answers a new
-// AndroidJavaObject of class "class.method"). A shown dialog's button is pressed with Host.UnitySendMessage.
+// the host set with Host.SetAndroidAnswer(class, method, value) when it is of the asked type, else default.
+// A shown dialog's button is pressed with Host.UnitySendMessage.
 using System;
 using System.Globalization;
 
@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		private readonly string className;
 
-		public AndroidJavaObject(string className, params object[] args)
+		public AndroidJavaObject(string className)
 		{
 			this.className = className;
 		}
@@ -53,13 +53,7 @@ namespace UnityEngine
 		private T Answer<T>(string methodName)
 		{
 			object value;
-			if (!Host.TryGetAndroidAnswer(className, methodName, out value) || value == null)
-			{
-				if (typeof(T) == typeof(AndroidJavaObject)) { return (T)(object)new AndroidJavaObject(className + "." + methodName); }
-				return default(T);
-			}
-			if (value is T) { return (T)value; }
-			return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+			return Host.TryGetAndroidAnswer(className, methodName, out value) && value is T ? (T)value : default(T);
 		}
 	}
 

@@ -1,54 +1,31 @@
-// Stand-in for UnityEngine.AnimationCurve and Keyframe: Hermite curves through keys, held flat outside them.
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: curves through keys with flat tangents (the only keys the
+// callers make), eased between keys and held flat outside them.
 using System;
 
 namespace UnityEngine
 {
 	public struct Keyframe
 	{
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-		{
-		}
+		internal readonly float time;
+		internal readonly float value;
 
-		public Keyframe(float time, float value, float inTangent, float outTangent)
+		public Keyframe(float time, float value)
 		{
 			this.time = time;
 			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
 		}
-
-		public float time { get; set; }
-
-		public float value { get; set; }
-
-		public float inTangent { get; set; }
-
-		public float outTangent { get; set; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		private Keyframe[] keyframes = new Keyframe[0];
-
-		public AnimationCurve()
-		{
-		}
+		/// <summary>The keys, in time order.</summary>
+		private readonly Keyframe[] keyframes;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			this.keys = keys;
-		}
-
-		/// <summary>A copy of the keys, in time order.</summary>
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])keyframes.Clone(); }
-			set
-			{
-				keyframes = (Keyframe[])(value ?? new Keyframe[0]).Clone();
-				Array.Sort(keyframes, (a, b) => a.time.CompareTo(b.time));
-			}
+			keyframes = (Keyframe[])keys.Clone();
+			Array.Sort(keyframes, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		/// <summary>From (timeStart, valueStart) to (timeEnd, valueEnd), flat at both ends.</summary>
@@ -58,8 +35,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The Hermite spline between the two keys around time, from the left key's outTangent and the right key's
-		/// inTangent (an infinite tangent holds the left value); the first / last value outside the keys.
+		/// The Hermite spline with flat tangents between the two keys around time; the first / last value outside
+		/// the keys.
 		/// </summary>
 		public float Evaluate(float time)
 		{
@@ -72,14 +49,8 @@ namespace UnityEngine
 			while (keyframes[i].time < time) { i++; }
 			Keyframe k0 = keyframes[i - 1];
 			Keyframe k1 = keyframes[i];
-			float span = k1.time - k0.time;
-			if (span <= 0f || float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) { return k0.value; }
-
-			float s = (time - k0.time) / span;
-			float s2 = s * s;
-			float s3 = s2 * s;
-			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * span * k0.outTangent
-				+ (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * span * k1.inTangent;
+			float s = (time - k0.time) / (k1.time - k0.time);
+			return k0.value + (k1.value - k0.value) * s * s * (3f - 2f * s);
 		}
 	}
 }

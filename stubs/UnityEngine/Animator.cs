@@ -16,7 +16,7 @@ namespace UnityEngine
 			Record("SetTrigger " + name);
 		}
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		public void Play(string stateName)
 		{
 			Record("Play " + stateName);
 		}

@@ -4,14 +4,8 @@ namespace UnityEngine
 	/// <summary>Unity's numbers.</summary>
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13,
-		LinuxEditor = 16,
 	}
 
 	public static class Application

@@ -5,44 +5,29 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		private readonly byte[] data;
-
-		public TextAsset() : this(string.Empty)
-		{
-		}
-
-		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? string.Empty))
+		public TextAsset() : this(new byte[0])
 		{
 		}
 
 		internal TextAsset(byte[] bytes)
 		{
-			data = bytes;
+			this.bytes = bytes;
 		}
 
-		public byte[] bytes
-		{
-			get { return data; }
-		}
-
-		public string text
-		{
-			get { return Encoding.UTF8.GetString(data); }
-		}
+		public byte[] bytes { get; }
 	}
 
 	public enum FilterMode
 	{
-		Point,
 		Bilinear,
 		Trilinear,
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
+		public int width { get; protected set; }
 
-		public virtual int height { get; set; }
+		public int height { get; protected set; }
 
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}

@@ -9,25 +9,16 @@ namespace UnityEngine
 
 		public float volume { get; set; } = 1f;
 
-		/// <summary>True from Play (with a clip) until Stop; clips here have no length.</summary>
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
 			if (clip == null)
 			{
 				return;
 			}
-			isPlaying = true;
 			Host.Show("sound", clip.name + (loop ? " (loop)" : string.Empty));
 		}
 
-		public void Stop()
-		{
-			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip != null)
 			{

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (the player loop messages and coroutines),
-// and the coroutine waits: null (next frame), WaitForEndOfFrame, a Coroutine, an IEnumerator.
+// and the coroutine waits: null (next frame), WaitForEndOfFrame, a WWW.
 using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -21,34 +21,14 @@ namespace UnityEngine
 			set { gameObject.name = value; }
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
 		}
 
-		public T[] GetComponents<T>()
+		public T GetComponentInChildren<T>()
 		{
-			return gameObject.GetComponents<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			return gameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return gameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			gameObject.SendMessage(methodName, value, options);
+			return gameObject.GetComponentsInChildren<T>().FirstOrDefault();
 		}
 
 		internal override void DestroyNow()
@@ -157,25 +137,15 @@ namespace UnityEngine
 		#endregion
 	}
 
-	public class YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	/// <summary>A yielded object the coroutine waits on while KeepWaiting (WWW implements it).</summary>
-	internal interface IYieldWait
-	{
-		bool KeepWaiting { get; }
-	}
-
-	/// <summary>A running routine: a stack of nested IEnumerators and what the innermost one waits for.</summary>
-	public sealed class Coroutine : YieldInstruction
+	/// <summary>A running routine and what it waits for: null (the next frame), a WaitForEndOfFrame or a WWW.</summary>
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
-		private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		private readonly IEnumerator routine;
 		private object wait;
 		private int frame;
 		internal bool done;
@@ -183,7 +153,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			stack.Push(routine);
+			this.routine = routine;
 		}
 
 		/// <summary>Whether the wait is over at this point of the frame: the pass after Update, or the end of the frame.</summary>
@@ -191,43 +161,24 @@ namespace UnityEngine
 		{
 			if (wait is WaitForEndOfFrame) { return endOfFrame; }
 			if (endOfFrame) { return false; }
-			if (wait is Coroutine) { return ((Coroutine)wait).done; }
-			if (wait is IYieldWait) { return !((IYieldWait)wait).KeepWaiting; }
+			if (wait is WWW) { return !((WWW)wait).KeepWaiting; }
 			return Time.frameCount > frame;
 		}
 
-		/// <summary>Runs on to the next yield; a yielded IEnumerator runs nested at once.</summary>
+		/// <summary>Runs on to the next yield.</summary>
 		internal void Resume()
 		{
-			while (!done)
+			try
 			{
-				IEnumerator top = stack.Peek();
-				bool moved;
-				try
-				{
-					moved = top.MoveNext();
-				}
-				catch (Exception e)
-				{
-					Host.LogException(e);
-					done = true;
-					return;
-				}
-				if (!moved)
-				{
-					stack.Pop();
-					done = stack.Count == 0;
-					continue;
-				}
-				if (top.Current is IEnumerator nested)
-				{
-					stack.Push(nested);
-					continue;
-				}
-				wait = top.Current;
-				frame = Time.frameCount;
-				return;
+				done = !routine.MoveNext();
 			}
+			catch (Exception e)
+			{
+				Host.LogException(e);
+				done = true;
+			}
+			wait = done ? null : routine.Current;
+			frame = Time.frameCount;
 		}
 	}
 }

@@ -21,10 +21,6 @@ namespace UnityEngine
 		internal bool template;
 		internal bool dontDestroy;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		/// <summary>Every transform is a RectTransform here, so (RectTransform)transform always works.</summary>
 		public GameObject(string name)
 		{
@@ -93,7 +89,6 @@ namespace UnityEngine
 		/// <summary>Adds a component (private constructors too); it wakes now if the object is live and active.</summary>
 		public Component AddComponent(Type componentType)
 		{
-			if (typeof(Transform).IsAssignableFrom(componentType)) { return transform; }
 			var component = (Component)Activator.CreateInstance(componentType, true);
 			component.gameObject = this;
 			components.Add(component);
@@ -106,24 +101,14 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return components.FirstOrDefault(type.IsInstanceOfType);
-		}
-
 		public T GetComponent<T>()
 		{
-			return (T)(object)GetComponent(typeof(T));
+			return components.OfType<T>().FirstOrDefault();
 		}
 
 		public T[] GetComponents<T>()
 		{
 			return components.OfType<T>().ToArray();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		}
 
 		/// <summary>Depth first, this object first; inactive objects only with includeInactive.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for the engine's own part (its player loop, scene loading, input and screen): the host that tests
 // and the example use to build scenes, feed input, run frames and read what the engine showed.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -30,9 +29,6 @@ namespace UnityEngine
 		/// <summary>True while a scene builder runs: Awake and OnEnable wait until the whole scene is built.</summary>
 		internal static bool loading;
 
-		/// <summary>Raised by Reset, for stand-ins that keep static state of their own.</summary>
-		internal static event Action Resetting;
-
 		/// <summary>The GameObjects in play (not destroyed, not a prefab template), active or not.</summary>
 		internal static IEnumerable<GameObject> LiveObjects
 		{
@@ -43,7 +39,7 @@ namespace UnityEngine
 
 		#region Settings
 
-		public static string AssetsPath { get; set; } = FindAssets();
+		public static string AssetsPath { get; } = FindAssets();
 
 		public static string PersistentDataPath { get; set; } = NewTempFolder();
 
@@ -106,6 +102,8 @@ namespace UnityEngine
 			Input.Reset();
 			Random.Reset();
 			PlayerPrefs.Reset();
+			Physics2D.Reset();
+			Advertisements.Advertisement.Reset();
 			Resources.UnloadUnusedAssets();
 			MousePosition = Vector3.zero;
 			Touches = new Touch[0];
@@ -118,7 +116,6 @@ namespace UnityEngine
 				try { Directory.Delete(ownTemp, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
 			}
 			PersistentDataPath = NewTempFolder();
-			Resetting?.Invoke();
 		}
 
 		/// <summary>
@@ -321,10 +318,7 @@ namespace UnityEngine
 		internal static void Message(MonoBehaviour b, string name)
 		{
 			MethodInfo method = FindMethod(b.GetType(), name, 0);
-			if (method != null && Call(b, method, null) is IEnumerator routine && name == "Start")
-			{
-				b.StartCoroutine(routine);
-			}
+			if (method != null) { Call(b, method, null); }
 		}
 
 		/// <summary>The most derived instance method of that name and parameter count, on any access level.</summary>

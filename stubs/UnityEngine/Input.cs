@@ -6,11 +6,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase
 	{
-		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled,
 	}
 
 	public struct Touch
@@ -25,11 +21,7 @@ namespace UnityEngine
 	/// <summary>The keys with Unity's numbers; Escape is Android's back key.</summary>
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
 		Menu = 319,
 	}
 

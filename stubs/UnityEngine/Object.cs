@@ -25,11 +25,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public override string ToString()
-		{
-			return gone ? "null" : name + " (" + GetType().FullName + ")";
-		}
-
 		#region Equality with null
 
 		private static bool IsNull(Object o)
@@ -72,90 +67,40 @@ namespace UnityEngine
 		/// <summary>The object's root GameObject survives scene loads.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject o = target as GameObject ?? (target as Component)?.gameObject;
-			if (o == null) { return; }
+			GameObject o = (GameObject)target;
 			while (o.transform.parent != null) { o = o.transform.parent.gameObject; }
 			o.dontDestroy = true;
 		}
 
 		/// <summary>Components of that type on live objects, active ones unless includeInactive.</summary>
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
-		{
-			return Host.LiveObjects.Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray<Object>();
-		}
-
 		public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
 		{
-			return FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			return FindObjectsOfType(type).FirstOrDefault();
+			return Host.LiveObjects.Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
+			return FindObjectsOfType<T>().FirstOrDefault();
 		}
 
 		#endregion
 
 		#region Instantiate
 
-		public static Object Instantiate(Object original)
-		{
-			return Clone(original, null, false, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace = false)
-		{
-			return Clone(original, parent, instantiateInWorldSpace, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null)
-		{
-			return Clone(original, parent, false, position);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Clone(original, null, false, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object
-		{
-			return (T)Clone(original, parent, worldPositionStays, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
-		{
-			return (T)Clone(original, parent, false, position);
-		}
-
 		/// <summary>
-		/// A copy, as Unity's: a GameObject (or a component's GameObject) is copied with its children and every
-		/// component; each component gets the values of its serialized fields (public or [SerializeField]; the
-		/// stand-ins' own classes: all their fields), references into the copied tree pointing into the copy.
-		/// The copy then wakes like a new object.
+		/// A copy of a GameObject, as Unity's: its children and every component, each component with the values of
+		/// its serialized fields (public or [SerializeField]; the stand-ins' own classes: all their fields),
+		/// references into the copied tree pointing into the copy. Without a parent it stands where the original
+		/// stands; under a parent it keeps the original's local pose. The copy then wakes like a new object.
 		/// </summary>
-		private static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position)
+		public static T Instantiate<T>(T original, Transform parent = null) where T : Object
 		{
 			if (IsNull(original))
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null)
-			{
-				Object asset = (Object)Create(original.GetType());
-				map[original] = asset;
-				CopyFields(original, asset, map);
-				asset.name = original.name + "(Clone)";
-				return asset;
-			}
-
+			GameObject source = original as GameObject;
 			GameObject root = CopyTree(source, map, null);
 			foreach (var pair in map.ToArray())
 			{
@@ -169,13 +114,10 @@ namespace UnityEngine
 			else
 			{
 				root.transform.Attach(parent);
-				if (worldStays) { root.transform.position = source.transform.position; }
 			}
-			if (position.HasValue) { root.transform.position = position.Value; }
-
 			root.template = false;
 			root.Refresh();
-			return (Object)map[original];
+			return root as T;
 		}
 
 		private static GameObject CopyTree(GameObject source, Dictionary<object, object> map, Transform parent)
@@ -221,7 +163,7 @@ namespace UnityEngine
 
 		private static bool Serializable(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) { return true; }
+			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) { return true; }
 			if (t.IsArray) { return t.GetArrayRank() == 1 && Serializable(t.GetElementType()); }
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { return Serializable(t.GetGenericArguments()[0]); }
 			return PlainSerializable(t);
@@ -232,13 +174,12 @@ namespace UnityEngine
 			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
 		}
 
-		/// <summary>A copied value: inside-tree objects mapped, outside objects shared, lists, arrays and [Serializable] data copied.</summary>
+		/// <summary>A copied value: inside-tree objects mapped, outside objects shared, lists, arrays and [Serializable] classes copied.</summary>
 		private static object Map(object value, Dictionary<object, object> map)
 		{
-			if (value == null || value is string) { return value; }
+			if (value == null || value is string || value.GetType().IsValueType) { return value; }
 			Type type = value.GetType();
 			object mapped;
-			if (type.IsPrimitive || type.IsEnum) { return value; }
 			if (map.TryGetValue(value, out mapped) || value is Object) { return mapped ?? value; }
 			if (value is Array array)
 			{
@@ -254,18 +195,6 @@ namespace UnityEngine
 				foreach (object item in (IList)value) { copy.Add(Map(item, map)); }
 				return copy;
 			}
-			if (type.IsValueType)
-			{
-				// A boxed copy already; only the game's own structs can hold references to remap.
-				if (type.Assembly != typeof(Object).Assembly && type.Assembly != typeof(object).Assembly)
-				{
-					foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					{
-						f.SetValue(value, Map(f.GetValue(value), map));
-					}
-				}
-				return value;
-			}
 			if (PlainSerializable(type))
 			{
 				object copy = Create(type);
@@ -277,7 +206,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A new instance through any parameterless constructor (field initializers run), else a blank one.</summary>
-		internal static object Create(Type type)
+		private static object Create(Type type)
 		{
 			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 			{

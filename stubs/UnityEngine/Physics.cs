@@ -1,5 +1,5 @@
 // Stand-in for Unity's 3D physics queries: Ray, RaycastHit, Collider, BoxCollider and Physics.Raycast.
-// Boxes are axis-aligned in world space (the transform's position and lossyScale; rotation is not used).
+// A box is the transform's own, axis-aligned in world space: position and lossyScale (rotation is not used).
 namespace UnityEngine
 {
 	public struct Ray
@@ -13,11 +13,6 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
-		}
 	}
 
 	public struct RaycastHit
@@ -25,38 +20,21 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 
 		public Vector3 point { get; internal set; }
-
-		public float distance { get; internal set; }
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-
 		/// <summary>Distance along the ray where it enters this collider, or false.</summary>
-		internal virtual bool Intersect(Ray ray, out float distance)
-		{
-			distance = 0f;
-			return false;
-		}
+		internal abstract bool Intersect(Ray ray, out float distance);
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-
-		public Vector3 size { get; set; } = Vector3.one;
-
 		internal override bool Intersect(Ray ray, out float distance)
 		{
+			Vector3 middle = transform.position;
 			Vector3 scale = transform.lossyScale;
-			Vector3 middle = transform.position + Vector3.Scale(center, scale);
-			Vector3 half = new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), Mathf.Abs(size.z * scale.z)) * 0.5f;
+			Vector3 half = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)) * 0.5f;
 			float min = float.NegativeInfinity;
 			float max = float.PositiveInfinity;
 			distance = 0f;
@@ -79,8 +57,8 @@ namespace UnityEngine
 		/// <summary>Every layer but Ignore Raycast.</summary>
 		public const int DefaultRaycastLayers = ~(1 << 2);
 
-		/// <summary>The nearest enabled collider on an active object in layerMask that the ray enters within maxDistance.</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		/// <summary>The nearest collider on an active object in layerMask that the ray enters within maxDistance.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
@@ -88,8 +66,7 @@ namespace UnityEngine
 			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
 				float distance;
-				if (!collider.enabled
-					|| (layerMask & (1 << collider.gameObject.layer)) == 0
+				if ((layerMask & (1 << collider.gameObject.layer)) == 0
 					|| !collider.Intersect(ray, out distance)
 					|| distance > maxDistance)
 				{
@@ -97,7 +74,7 @@ namespace UnityEngine
 				}
 
 				maxDistance = distance;
-				hitInfo = new RaycastHit { collider = collider, point = ray.GetPoint(distance), distance = distance };
+				hitInfo = new RaycastHit { collider = collider, point = ray.origin + ray.direction * distance };
 				found = true;
 			}
 			return found;

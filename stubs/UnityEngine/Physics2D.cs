@@ -1,5 +1,5 @@
-// Stand-in for Unity's 2D physics: LayerMask, Collider2D, BoxCollider2D, CircleCollider2D, RaycastHit2D,
-// Physics2D.Raycast and the trigger messages (OnTriggerEnter2D / Stay2D / Exit2D) the host sends each frame.
+// Stand-in for Unity's 2D physics: LayerMask.NameToLayer, Collider2D, BoxCollider2D, CircleCollider2D,
+// RaycastHit2D, Physics2D.Raycast and the trigger messages (OnTriggerEnter2D / Stay2D / Exit2D) sent each frame.
 // Shapes are in world space from the transform's position and lossyScale; rotation is not used.
 using System.Collections.Generic;
 
@@ -14,22 +14,10 @@ namespace UnityEngine
 			"Item", "Enemy", "Boss", "Death", "Object",
 		};
 
-		public int value { get; set; }
-
 		/// <summary>The layer number of a layer name, or -1 for an unknown name.</summary>
 		public static int NameToLayer(string layerName)
 		{
 			return System.Array.IndexOf(names, layerName);
-		}
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int value)
-		{
-			return new LayerMask { value = value };
 		}
 	}
 
@@ -37,35 +25,17 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 
-		public Vector2 point { get; internal set; }
-
 		public float distance { get; internal set; }
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return hit.collider != null;
-		}
 	}
 
-	/// <summary>A 2D collider: a box or a circle around transform.position plus offset (scaled).</summary>
+	/// <summary>A 2D collider: a box or a circle around transform.position.</summary>
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
 
-		public Vector2 offset { get; set; }
-
 		internal Vector2 Center
 		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				return new Vector2(transform.position.x + offset.x * scale.x, transform.position.y + offset.y * scale.y);
-			}
+			get { return transform.position; }
 		}
 
 		/// <summary>Half the size of a box, or zero for a circle.</summary>
@@ -77,7 +47,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size { get; set; } = Vector2.one;
+		public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
 		internal override Vector2 HalfSize
 		{
@@ -114,23 +84,21 @@ namespace UnityEngine
 		}
 	}
 
-	public static partial class Physics2D
+	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-
 		/// <summary>Pairs (either order) that overlapped at the last trigger pass.</summary>
 		private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-		static Physics2D()
+		internal static void Reset()
 		{
-			Host.Resetting += () => touching.Clear();
+			touching.Clear();
 		}
 
 		/// <summary>
 		/// The nearest enabled 2D collider on an active object in layerMask along the ray within distance. A
 		/// collider the ray starts in is hit at distance 0, as Unity (queries start in colliders). Triggers are hit.
 		/// </summary>
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			direction = direction.normalized;
 			RaycastHit2D hit = new RaycastHit2D();
@@ -146,7 +114,7 @@ namespace UnityEngine
 				}
 
 				distance = at;
-				hit = new RaycastHit2D { collider = collider, point = origin + direction * at, distance = at };
+				hit = new RaycastHit2D { collider = collider, distance = at };
 			}
 			return hit;
 		}

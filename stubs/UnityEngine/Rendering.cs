@@ -46,26 +46,16 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A renderer. sharedMaterial is the material it shares (a default one until set); the first read of
+	/// A renderer. sharedMaterial is the material it shares (a default one); the first read of
 	/// material gives the renderer its own copy, which from then on is also its sharedMaterial, as Unity does.
 	/// </summary>
 	public class Renderer : Component
 	{
 		private Material shared;
 
-		public bool enabled { get; set; } = true;
-
 		public Material sharedMaterial
 		{
-			get
-			{
-				if (shared == null)
-				{
-					shared = new Material();
-				}
-				return shared;
-			}
-			set { shared = value; }
+			get { return shared ?? (shared = new Material()); }
 		}
 
 		public Material material
@@ -78,14 +68,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set
-			{
-				shared = value;
-				if (value != null)
-				{
-					value.owner = this;
-				}
-			}
 		}
 	}
 
@@ -93,16 +75,14 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>A sprite: a texture and the rectangle of it that is drawn.</summary>
+	/// <summary>A sprite: the texture it draws from.</summary>
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { texture = texture };
 		}
 	}
 
@@ -114,41 +94,25 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A camera. ScreenPointToRay maps a screen pixel through the camera's viewport rect (Screen size times
-	/// rect): orthographic (the default here, as every camera of the game) the ray starts at the camera's
-	/// position moved by x in [-size*aspect, size*aspect] and y in [-size, size] and points along +z.
+	/// An orthographic camera over the whole screen (rect 0,0,1,1). ScreenPointToRay starts the ray at the
+	/// camera's position moved by x in [-size*aspect, size*aspect] and y in [-size, size] and points it along +z.
 	/// Rotation is not used.
 	/// </summary>
 	public class Camera : Behaviour
 	{
-		private const float FieldOfView = 60f;
-
 		public float orthographicSize { get; set; } = 5f;
 
-		public bool orthographic { get; set; } = true;
-
-		/// <summary>The viewport rect, normalized (0,0,1,1 is the whole screen).</summary>
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-		public float aspect
-		{
-			get { return Screen.width * rect.width / (Screen.height * rect.height); }
-		}
+		/// <summary>The viewport rect, normalized.</summary>
+		public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			// The point in the viewport, from -1 to 1 on each axis.
-			float x = (position.x - rect.x * Screen.width) / (rect.width * Screen.width) * 2f - 1f;
-			float y = (position.y - rect.y * Screen.height) / (rect.height * Screen.height) * 2f - 1f;
-
-			if (orthographic)
-			{
-				Vector3 offset = new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0f);
-				return new Ray(transform.position + offset, new Vector3(0f, 0f, 1f));
-			}
-
-			float tan = Mathf.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
-			return new Ray(transform.position, new Vector3(x * tan * aspect, y * tan, 1f));
+			// The point on the screen, from -1 to 1 on each axis.
+			float x = position.x / Screen.width * 2f - 1f;
+			float y = position.y / Screen.height * 2f - 1f;
+			float aspect = (float)Screen.width / Screen.height;
+			Vector3 offset = new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0f);
+			return new Ray(transform.position + offset, new Vector3(0f, 0f, 1f));
 		}
 	}
 }

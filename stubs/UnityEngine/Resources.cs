@@ -11,25 +11,17 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static T Load<T>(string path) where T : Object
 		{
 			return Load(path, typeof(T)) as T;
 		}
 
-		/// <summary>A registered prefab answers a component type with its root's component.</summary>
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			Type type = systemTypeInstance ?? typeof(Object);
 			Object asset;
 			if (Host.resources.TryGetValue(path, out asset))
 			{
-				if (type.IsInstanceOfType(asset)) { return asset; }
-				return asset is GameObject && typeof(Component).IsAssignableFrom(type) ? ((GameObject)asset).GetComponent(type) : null;
+				return type.IsInstanceOfType(asset) ? asset : null;
 			}
 			if (!loaded.TryGetValue((path, type), out asset) || asset == null)
 			{

@@ -1,11 +1,9 @@
-// Stand-in for Unity's UI (UnityEngine.UI): Graphic, MaskableGraphic, Text, Image and Slider.
+// Stand-in for Unity's UI (UnityEngine.UI): Graphic, Text, Image and Slider.
 // Nothing is drawn; they hold the state the game sets and reads.
 namespace UnityEngine.UI
 {
 	public abstract class Graphic : MonoBehaviour
 	{
-		public Color color { get; set; } = Color.white;
-
 		/// <summary>The transform, which is a RectTransform on every object here.</summary>
 		public RectTransform rectTransform
 		{
@@ -13,20 +11,14 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text { get; set; } = string.Empty;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		private float fill = 1f;
-
-		public Sprite sprite { get; set; }
 
 		/// <summary>From 0 to 1; set values are clamped.</summary>
 		public float fillAmount
@@ -36,18 +28,11 @@ namespace UnityEngine.UI
 		}
 	}
 
-	/// <summary>A slider: value is kept between minValue and maxValue (0 and 1 until set).</summary>
+	/// <summary>A slider: value is kept between 0 and maxValue (1 until set).</summary>
 	public class Slider : MonoBehaviour
 	{
 		private float current;
-		private float min;
 		private float max = 1f;
-
-		public float minValue
-		{
-			get { return min; }
-			set { min = value; this.value = current; }
-		}
 
 		public float maxValue
 		{
@@ -58,7 +43,7 @@ namespace UnityEngine.UI
 		public float value
 		{
 			get { return current; }
-			set { current = Mathf.Clamp(value, min, max); }
+			set { current = Mathf.Clamp(value, 0f, max); }
 		}
 	}
 }

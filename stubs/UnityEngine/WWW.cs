@@ -1,5 +1,5 @@
-// Stand-in for Unity's WWW and WWWForm: a real HTTP request through HttpClient (so http_proxy applies),
-// POST with a form, else GET. Each request is shown as "http: POST <url> key=value&...".
+// Stand-in for Unity's WWW and WWWForm: a real HTTP POST of the form through HttpClient (so http_proxy applies).
+// Each request is shown as "http: POST <url> key=value&...".
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -17,11 +17,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value)
 		{
 			fields.Add(new KeyValuePair<string, string>(fieldName, value));
-		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
 		}
 
 		/// <summary>The encoded body.</summary>
@@ -44,11 +39,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// An HTTP request started by the constructor on a worker thread. isDone turns true when the answer (or
-	/// the failure, in error) is in. `yield return www` waits for it: the wait blocks the frame until the
-	/// answer is in (at most 30 s), so a host stepping frames sees the answer the next frame.
+	/// An HTTP POST started by the constructor on a worker thread. `yield return www` waits for it: the wait
+	/// blocks the frame until the answer (or the failure, in error) is in (at most 30 s), so a host stepping
+	/// frames sees the answer the next frame.
 	/// </summary>
-	public class WWW : IYieldWait, IDisposable
+	public class WWW
 	{
 		private static readonly HttpClient client = new HttpClient();
 
@@ -57,23 +52,11 @@ namespace UnityEngine
 		private byte[] body;
 		private string failure;
 
-		public WWW(string url) : this(url, null)
-		{
-		}
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
-			string fields = form == null ? string.Empty : form.Join(false);
-			Host.Show("http", (form == null ? "GET " : "POST ") + url + (fields.Length > 0 ? " " + fields : string.Empty));
+			string fields = form.Join(false);
+			Host.Show("http", "POST " + url + (fields.Length > 0 ? " " + fields : string.Empty));
 			task = Task.Run(() => Send(url, form));
-		}
-
-		public string url { get; private set; }
-
-		public bool isDone
-		{
-			get { return done; }
 		}
 
 		/// <summary>Null when the request succeeded, else the status ("404 Not Found") or the failure.</summary>
@@ -82,17 +65,13 @@ namespace UnityEngine
 			get { return done ? failure : null; }
 		}
 
-		public byte[] bytes
-		{
-			get { return done && body != null ? body : new byte[0]; }
-		}
-
 		public string text
 		{
-			get { return Encoding.UTF8.GetString(bytes); }
+			get { return done && body != null ? Encoding.UTF8.GetString(body) : string.Empty; }
 		}
 
-		bool IYieldWait.KeepWaiting
+		/// <summary>A coroutine's wait on it: blocks until the answer is in (at most 30 s).</summary>
+		internal bool KeepWaiting
 		{
 			get
 			{
@@ -101,26 +80,13 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose()
-		{
-		}
-
 		private async Task Send(string url, WWWForm form)
 		{
 			try
 			{
-				HttpResponseMessage response;
-				if (form == null)
-				{
-					response = await client.GetAsync(url);
-				}
-				else
-				{
-					var content = new ByteArrayContent(form.data);
-					content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
-					response = await client.PostAsync(url, content);
-				}
-
+				var content = new ByteArrayContent(form.data);
+				content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+				HttpResponseMessage response = await client.PostAsync(url, content);
 				body = await response.Content.ReadAsByteArrayAsync();
 				if (!response.IsSuccessStatusCode)
 				{
