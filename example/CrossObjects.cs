@@ -14,7 +14,7 @@ public static partial class Scenes
 	/// <summary>
 	/// The native class the device values are read from.
 	/// </summary>
-	private const string UserDataClass = "com.obveza.utility.UserData";
+	public const string UserDataClass = "com.obveza.utility.UserData";
 
 	#endregion
 

@@ -148,9 +148,7 @@ public static partial class Scenes
 		ColliderEvent bodyEvent = Set( body.AddComponent<ColliderEvent>(), "collider2D", box );
 
 		GameObject air = Make( "PlayerAir", t, 0, 0, 0 );
-		CircleCollider2D circle = air.AddComponent<CircleCollider2D>();
-		circle.radius = 0.5f;
-		circle.isTrigger = true;
+		CircleCollider2D circle = Circle( air, 0.5f );
 		ColliderEvent airEvent = Set( air.AddComponent<ColliderEvent>(), "collider2D", circle );
 
 		Life life = Make( "Life", t, 0, 0, 0 ).AddComponent<Life>();
@@ -195,9 +193,7 @@ public static partial class Scenes
 		GameObject prefab = Host.CreatePrefab( "e_" + kind );
 		prefab.layer = LayerMask.NameToLayer( "Enemy" );
 		prefab.AddComponent<SpriteRenderer>();
-		CircleCollider2D circle = prefab.AddComponent<CircleCollider2D>();
-		circle.radius = 0.3f;
-		circle.isTrigger = true;
+		Circle( prefab, 0.3f );
 
 		switch ( kind )
 		{
@@ -270,9 +266,7 @@ public static partial class Scenes
 		GameObject lava = Part( "Lava", enemy, 0, 0, LayerMask.NameToLayer( "Enemy" ) );
 		lava.SetActive( false );
 		lava.AddComponent<SpriteRenderer>();
-		CircleCollider2D circle = lava.AddComponent<CircleCollider2D>();
-		circle.radius = 0.15f;
-		circle.isTrigger = true;
+		Circle( lava, 0.15f );
 		return lava.AddComponent<Lava>();
 	}
 
@@ -292,9 +286,7 @@ public static partial class Scenes
 		body.isTrigger = true;
 
 		GameObject mouth = Part( "BossMouth", prefab.transform, 1.0f, 0, LayerMask.NameToLayer( "Death" ) );
-		CircleCollider2D bite = mouth.AddComponent<CircleCollider2D>();
-		bite.radius = 0.25f;
-		bite.isTrigger = true;
+		Circle( mouth, 0.25f );
 
 		GameObject eye = Part( "BossEye", prefab.transform, 0.6f, 0.6f, 0 );
 		eye.SetActive( false );
@@ -371,10 +363,19 @@ public static partial class Scenes
 		GameObject item = Make( name, stage, 0, 0, 0, 1, 1, false );
 		item.layer = LayerMask.NameToLayer( "Item" );
 		item.AddComponent<SpriteRenderer>();
-		CircleCollider2D circle = item.AddComponent<CircleCollider2D>();
-		circle.radius = 0.3f;
-		circle.isTrigger = true;
+		Circle( item, 0.3f );
 		return item.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// A trigger circle of that radius on the object.
+	/// </summary>
+	private static CircleCollider2D Circle(GameObject owner, float radius)
+	{
+		CircleCollider2D circle = owner.AddComponent<CircleCollider2D>();
+		circle.radius = radius;
+		circle.isTrigger = true;
+		return circle;
 	}
 
 	private static T Put<T>(T manager, PutElementBase template, Area area) where T : PutManagerBase

@@ -141,7 +141,7 @@ public static class Program
 	/// <summary>
 	/// Finds a live object by name, inactive ones too, as the scene's hierarchy holds them.
 	/// </summary>
-	private static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		GameObject found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 		if (found == null)
@@ -154,7 +154,7 @@ public static class Program
 	/// <summary>
 	/// A click as the event system gives it: pointer-click handlers, else a UI button's OnClick.
 	/// </summary>
-	private static void Click(GameObject target)
+	public static void Click(GameObject target)
 	{
 		IPointerClickHandler[] handlers = target.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToArray();
 		foreach (IPointerClickHandler handler in handlers)

@@ -13,11 +13,6 @@ public static partial class Scenes
 	#region 定数
 
 	/// <summary>
-	/// Pixels a world unit, as the game counts them.
-	/// </summary>
-	private const float PixelsPerUnit = 100f;
-
-	/// <summary>
 	/// The bundled database's name (Assets/StreamingAssets/main.db).
 	/// </summary>
 	private const string DatabaseName = "main";
@@ -66,7 +61,7 @@ public static partial class Scenes
 		Database();
 		CrossObjects();
 
-		MeshRenderer background = Make( "Background", null, 0, 0, 0, 1280 / PixelsPerUnit, 2272 / PixelsPerUnit ).AddComponent<MeshRenderer>();
+		MeshRenderer background = Make( "Background", null, 0, 0, 0, 1280 / Cross.Adjust2dCamera.PixelsPerUnit, 2272 / Cross.Adjust2dCamera.PixelsPerUnit ).AddComponent<MeshRenderer>();
 
 		Camera camera = MakeCamera( "MapCamera" );
 		GameObject cameraObject = camera.gameObject;
@@ -227,7 +222,7 @@ public static partial class Scenes
 	private static Camera MakeCamera(string name)
 	{
 		Camera camera = Make( name, null, 0, 0, -10 ).AddComponent<Camera>();
-		camera.orthographicSize = Host.ScreenHeight / PixelsPerUnit / 2;
+		camera.orthographicSize = Host.ScreenHeight / Cross.Adjust2dCamera.PixelsPerUnit / 2;
 		return camera;
 	}
 

@@ -125,7 +125,7 @@ public class GameScene : SceneBase
 	{
 		get
 		{
-			return bossManager != null && bossManager.Boss != null;
+			return bossManager.Boss != null;
 		}
 	}
 

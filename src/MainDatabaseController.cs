@@ -71,7 +71,7 @@ public static class MainDatabaseController
 		/// </summary>
 		public static List<StageDto> Load(int stage)
 		{
-			return Query( "SELECT stage, type, int01, int02, int03, int04 FROM stage WHERE stage = ? ORDER BY rowid", ToStageDto, stage );
+			return Query( "SELECT type, int01, int02, int03, int04 FROM stage WHERE stage = ? ORDER BY rowid", ToStageDto, stage );
 		}
 
 		private static StageDto ToStageDto(Sqlite3.Vdbe stmt)
@@ -80,12 +80,11 @@ public static class MainDatabaseController
 			{
 				master = new StageDto.Master
 				{
-					Stage = Sqlite3.sqlite3_column_int( stmt, 0 ),
-					Type = Sqlite3.sqlite3_column_int( stmt, 1 ),
-					Int01 = Sqlite3.sqlite3_column_int( stmt, 2 ),
-					Int02 = Sqlite3.sqlite3_column_int( stmt, 3 ),
-					Int03 = Sqlite3.sqlite3_column_int( stmt, 4 ),
-					Int04 = Sqlite3.sqlite3_column_int( stmt, 5 ),
+					Type = Sqlite3.sqlite3_column_int( stmt, 0 ),
+					Int01 = Sqlite3.sqlite3_column_int( stmt, 1 ),
+					Int02 = Sqlite3.sqlite3_column_int( stmt, 2 ),
+					Int03 = Sqlite3.sqlite3_column_int( stmt, 3 ),
+					Int04 = Sqlite3.sqlite3_column_int( stmt, 4 ),
 				},
 			};
 		}

@@ -5,24 +5,10 @@ using UnityEngine;
 #endregion
 
 /// <summary>
-/// シーン切り替え。演出を覚えてエンジンのシーンを読み込む。
+/// シーン切り替え。エンジンのシーンを読み込む（演出は出ていく時と入ってくる時）。
 /// </summary>
 public static class SceneManager
 {
-	#region プロパティ
-
-	/// <summary>
-	/// 直近の切り替えで出ていく時の演出
-	/// </summary>
-	public static SceneEffectName Out { get; private set; }
-
-	/// <summary>
-	/// 直近の切り替えで入ってくる時の演出
-	/// </summary>
-	public static SceneEffectName In { get; private set; }
-
-	#endregion
-
 	#region メソッド
 
 	/// <summary>
@@ -30,9 +16,6 @@ public static class SceneManager
 	/// </summary>
 	public static void ChangeScene(Scene scene, SceneEffectName @out, SceneEffectName @in)
 	{
-		Out = @out;
-		In = @in;
-
 		UnityEngine.SceneManagement.SceneManager.LoadScene( scene.ToString() );
 	}
 

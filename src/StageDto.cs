@@ -20,11 +20,6 @@ public class StageDto
 	public class Master
 	{
 		/// <summary>
-		/// ステージ番号
-		/// </summary>
-		public int Stage { get; set; }
-
-		/// <summary>
 		/// 要素の種類（StageType の値）
 		/// </summary>
 		public int Type { get; set; }

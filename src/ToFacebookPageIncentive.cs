@@ -95,7 +95,7 @@ public class ToFacebookPageIncentive : ToFacebookPage
 			// the server, the cache view and PlayerData alike.
 			pearl += incentiveValue;
 			//サーバーにも保存
-			Service.UpdateInt((int)Service.UserIntType.Cache, Utility.GenerateId, pearl, null, null, null);
+			Service.UpdateUserInt(Service.UserIntType.Cache, pearl);
 			CacheView.Update(pearl);
 			PlayerData.Pearl = pearl;
 			//パール生成開始

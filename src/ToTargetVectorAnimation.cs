@@ -37,9 +37,7 @@ public class ToTargetVectorAnimation : MonoBehaviour
 			yield return null;
 
 			elapsed += Time.deltaTime;
-
-			var rate = elapsed < time ? elapsed / time : 1f;
-			transform.position = origin + (target.transform.position - origin) * rate;
+			transform.position = Vector3.Lerp(origin, target.transform.position, elapsed / time);
 		}
 
 		gameObject.Destroy();

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Cross;
 using UnityEngine;
 using Xunit;
+using static TestSetup;
 
 /// <summary>
 /// JsonManager/JsonOperation against a small HTTP server on 127.0.0.1 (a free port).
@@ -25,12 +25,7 @@ public class CrossTests : IDisposable
 		Host.Reset();
 		Host.Output = null;
 
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-
-		url = "http://127.0.0.1:" + port + "/";
+		url = "http://127.0.0.1:" + GameServer.Server.FreePort() + "/";
 		listener.Prefixes.Add(url);
 		listener.Start();
 		Task.Run(Serve);
@@ -69,10 +64,7 @@ public class CrossTests : IDisposable
 		operation = JsonManager.Create(url + "rest/user/login",
 			jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"), keyValues);
 		operation.Start();
-		for (int i = 0; i < 100 && !calls.Contains("finally"); i++)
-		{
-			Host.Step();
-		}
+		Until(() => calls.Contains("finally"));
 		return calls;
 	}
 

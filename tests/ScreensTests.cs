@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 
 /// <summary>
 /// The screens as the example joins them (Map, Story, Gallery), saved progress and the debug panels,
@@ -24,12 +24,6 @@ public class ScreensTests
 		Scenes.Register();
 	}
 
-	private static void Load(string scene)
-	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-		Host.Step();
-	}
-
 	/// <summary>A live object by name, inactive ones too.</summary>
 	private static GameObject Find(string name)
 	{
@@ -39,16 +33,6 @@ public class ScreensTests
 	private static T Find<T>(string name) where T : Component
 	{
 		return Find(name).GetComponent<T>();
-	}
-
-	/// <summary>A click as the event system gives it, then a frame.</summary>
-	private static void Click(string name)
-	{
-		foreach (IPointerClickHandler handler in Find(name).GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>())
-		{
-			handler.OnPointerClick(new PointerEventData(null));
-		}
-		Host.Step();
 	}
 
 	/// <summary>Presses a mouse button at from, moves to to in frames, releases.</summary>
@@ -221,14 +205,7 @@ public class ScreensTests
 	[Fact]
 	public void StoryPlaysItsSlidesReportsProgressThenLoadsTheTargetAndNoRowsLoadAtOnce()
 	{
-		Host.SetAndroidAnswer("com.obveza.utility.UserData", "getSaveStorageDirectory", Host.PersistentDataPath + "/");
-		Cross.UserJsonObject user = null;
-		Cross.Service.UserRegister(u => user = u);
-		for (int i = 0; i < 100 && user == null; i++)
-		{
-			Host.Step();
-		}
-		Utility.GenerateId = user.generateId;
+		var user = Register();
 
 		Load("Map");
 		StoryScene.ChangeScene(1, GameScene.StoryBefore, Scene.Map);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Community.CsharpSqlite;
 using Cross;
 using Cross.Android;
@@ -12,6 +11,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 
 /// <summary>
 /// J11–J14 and J18–J20: Facebook, ads, the Android bridges, Twitter, the database manager, asset lists and
@@ -49,36 +49,12 @@ public class SdkJobsTests : IDisposable
 		}
 	}
 
-	private static void Load(string scene)
-	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-		Host.Step();
-	}
-
-	/// <summary>A UI button's click (its OnClick), then a frame.</summary>
-	private static void Click(string name)
-	{
-		GameObject.Find(name).SendMessage("OnClick");
-		Host.Step();
-	}
-
 	private static void Key(KeyCode key)
 	{
 		Host.SetKey(key, true);
 		Host.Step();
 		Host.SetKey(key, false);
 		Host.Step();
-	}
-
-	/// <summary>Frames (with time for the server to answer) until done.</summary>
-	private static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++)
-		{
-			Host.Step();
-			Thread.Sleep(10);
-		}
-		Assert.True(done());
 	}
 
 	private static bool Requested(string line)
@@ -170,7 +146,7 @@ public class SdkJobsTests : IDisposable
 
 		Click("FacebookFeedButton");
 		Assert.Contains("facebook: feed ステージクリア: ステージをクリアしました！ https://example.com/ https://example.com/feed.png", Host.Shown);
-		Host.SetAndroidAnswer("com.obveza.utility.UserData", "getCountryCode", "us");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getCountryCode", "us");
 		Click("FacebookFeedButton");
 		Assert.Contains("facebook: feed Stage clear: I cleared a stage! https://example.com/ https://example.com/feed.png", Host.Shown);
 
@@ -321,7 +297,7 @@ public class SdkJobsTests : IDisposable
 		Assert.Contains("quit: Application.Quit()", Host.Shown);
 
 		Host.Run(1);
-		Host.SetAndroidAnswer("com.obveza.utility.UserData", "getCountryCode", "US");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getCountryCode", "US");
 		Key(KeyCode.Escape);
 		Assert.Contains(Dialog + "17301543, Check, App Exit?, Yes, AndroidButtonDialogQuit, Positive, , , , , , No, AndroidButtonDialogQuit, Negative, , )", Host.AndroidCalls);
 	}
@@ -387,7 +363,7 @@ public class SdkJobsTests : IDisposable
 		Assert.Contains("url: twitter://post?message=" + Uri.EscapeDataString("ステージをクリアしました！ #game"), Host.Shown);
 		Until(() => Requested("/Game_Web/rest/twitter/tweet device_id=9774d56d682e549c type=1"));
 
-		Host.SetAndroidAnswer("com.obveza.utility.UserData", "isExistApplicationFromPackageName", false);
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "isExistApplicationFromPackageName", false);
 		Click("TweetButton");
 		Assert.Equal(Dialog + "17301543, Twitterがインストールされていません。, , OK, , , , , , , , , , , , )", Host.AndroidCalls.Last());
 		Assert.Equal(1, Count(Host.Shown, "url: "));

@@ -7,6 +7,7 @@ using Cross.Android;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 
 /// <summary>
 /// The game server's calls (J10), the server notices (J15), the Facebook page incentive (J16) and play
@@ -14,30 +15,18 @@ using Xunit;
 /// </summary>
 public class ServerJobsTests
 {
-	private const string UserData = "com.obveza.utility.UserData";
-
 	public ServerJobsTests()
 	{
 		Host.Reset();
 		Host.Output = null;
-		Host.SetAndroidAnswer(UserData, "getSaveStorageDirectory", Host.PersistentDataPath + "/");
-		Host.SetAndroidAnswer(UserData, "getCountryCode", "jp");
-		Host.SetAndroidAnswer(UserData, "getCountryCodeSim", "jp");
-		Host.SetAndroidAnswer(UserData, "getVersionCode", 41);
-		Host.SetAndroidAnswer(UserData, "getDeviceModel", "Pixel");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getSaveStorageDirectory", Host.PersistentDataPath + "/");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getCountryCode", "jp");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getCountryCodeSim", "jp");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getVersionCode", 41);
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getDeviceModel", "Pixel");
 	}
 
 	#region helpers
-
-	/// <summary>Steps frames until done (bounded).</summary>
-	private static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++)
-		{
-			Host.Step();
-		}
-		Assert.True(done());
-	}
 
 	private static int Mark()
 	{
@@ -51,16 +40,6 @@ public class ServerJobsTests
 		{
 			return TestServer.Server.Requests.Skip(mark).Select(l => l.Substring(l.IndexOf("/rest/") + 6)).ToList();
 		}
-	}
-
-	/// <summary>Registers a user through the game and keeps its generate id as the game does.</summary>
-	private static UserJsonObject Register()
-	{
-		UserJsonObject user = null;
-		Service.UserRegister(u => user = u);
-		Until(() => user != null);
-		Utility.GenerateId = user.generateId;
-		return user;
 	}
 
 	private static void Wait(Func<Action<JsonOperation>, JsonOperation> call)
@@ -278,7 +257,7 @@ public class ServerJobsTests
 	{
 		Notice(3);
 		Notice(4);
-		Host.SetAndroidAnswer(UserData, "getVersionCode", 100);
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getVersionCode", 100);
 		Notice(2);
 		Assert.Empty(Dialogs());
 	}
@@ -286,7 +265,7 @@ public class ServerJobsTests
 	[Fact]
 	public void EnglishNoticeShowsEveryLaunchWithEachButtonsOwnTextAndUrl()
 	{
-		Host.SetAndroidAnswer(UserData, "getCountryCode", "us");
+		Host.SetAndroidAnswer(Scenes.UserDataClass, "getCountryCode", "us");
 		var notice = Notice(5);
 		notice.ShowDialog();
 		Assert.Equal(2, Dialogs().Count);

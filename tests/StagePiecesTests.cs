@@ -2,6 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 
 /// <summary>
 /// Life, Lava and the kobanzame (Enemy8), driven through the engine's frames.
@@ -11,17 +12,6 @@ public class StagePiecesTests
 	public StagePiecesTests()
 	{
 		Host.Reset();
-	}
-
-
-	private static Area MakeArea(Vector3 center, Vector3 size)
-	{
-		var body = new GameObject("area");
-		body.transform.position = center;
-		body.transform.localScale = size;
-		var area = body.AddComponent<Area>();
-		Scenes.Set(area, "area", body.AddComponent<BoxCollider>());
-		return area;
 	}
 
 	[Fact]

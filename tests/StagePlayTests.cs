@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestSetup;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -74,17 +75,6 @@ public class StagePlayTests
 	private static void SetProgress(float progress)
 	{
 		typeof(GameScene).GetProperty("Progress").SetValue(null, progress);
-	}
-
-	private static Area MakeArea(Vector3 center, Vector3 size, Transform parent = null)
-	{
-		var body = new GameObject("area");
-		body.transform.SetParent(parent);
-		body.transform.localPosition = center;
-		body.transform.localScale = size;
-		var area = body.AddComponent<Area>();
-		Scenes.Set(area, "area", body.AddComponent<BoxCollider>());
-		return area;
 	}
 
 	private static StageDto Row(int x, int y, int damage = 10, int kind = 0)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 namespace Cross
@@ -28,14 +27,6 @@ namespace Cross
 				}
 			}
 			return new JsonOperation(url, form, success, failure, @finally);
-		}
-
-		/// <summary>
-		/// Runs the request's coroutine.
-		/// </summary>
-		internal static void Run(IEnumerator routine)
-		{
-			Instance.StartCoroutine(routine);
 		}
 	}
 }

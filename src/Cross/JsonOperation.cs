@@ -36,7 +36,7 @@ namespace Cross
 		/// </summary>
 		public void Start()
 		{
-			JsonManager.Run(Send());
+			JsonManager.Instance.StartCoroutine(Send());
 		}
 
 		/// <summary>
