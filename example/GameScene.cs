@@ -272,8 +272,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A boss: starts left of the screen (the opening brings it in); its body on the Boss layer, its mouth on
-	/// the Death layer; the BossMaterial with the animator, the eye (off), bite and delete points, four
-	/// kobanzame points. The AI class is added by BossManager.
+	/// the Death layer, reaching out of the body's front; the BossMaterial with the animator, the eye (off),
+	/// bite and delete points, four kobanzame points. The AI class is added by BossManager.
 	/// </summary>
 	private static GameObject BossPrefab(int image)
 	{
@@ -282,11 +282,11 @@ public static partial class Scenes
 		prefab.layer = LayerMask.NameToLayer( "Boss" );
 		prefab.AddComponent<SpriteRenderer>();
 		BoxCollider2D body = prefab.AddComponent<BoxCollider2D>();
-		body.size = new Vector2( 2.6f, 2.4f );
+		body.size = new Vector2( 2.3f, 2.4f );
 		body.isTrigger = true;
 
-		GameObject mouth = Part( "BossMouth", prefab.transform, 1.0f, 0, LayerMask.NameToLayer( "Death" ) );
-		Circle( mouth, 0.25f );
+		GameObject mouth = Part( "BossMouth", prefab.transform, 1.3f, 0, LayerMask.NameToLayer( "Death" ) );
+		Circle( mouth, 0.22f );
 
 		GameObject eye = Part( "BossEye", prefab.transform, 0.6f, 0.6f, 0 );
 		eye.SetActive( false );

@@ -319,10 +319,17 @@ public class GameScene : SceneBase
 	}
 
 	/// <summary>
-	/// 地図へ戻る時間を待つ
+	/// 地図へ戻る時間を待つ（その間に復活したらプレイを続ける）
 	/// </summary>
 	private void WaitLeave()
 	{
+		if ( playerManager.IsAlive )
+		{
+			IsPlay = true;
+			Switch( Play );
+			return;
+		}
+
 		if ( lifetime < _leaveTime )
 		{
 			return;

@@ -399,7 +399,7 @@ public class MyPlayer : StageElementBase
     private void Opning()
     {
         // Moves toward the start marker at openingSpeed/100 units per second. Once the remaining
-        // squared distance is no more than one step's, input is enabled and play starts.
+        // distance is no more than one step's length, input is enabled and play starts.
         var vector = (Vector2) (opningTarget.transform.position - transform.position);
         var v = Time.deltaTime * openingSpeed * vector.normalized / 100;
         gameObject.transform.position += new Vector3(v.x, v.y, 0);
@@ -793,10 +793,10 @@ public class MyPlayer : StageElementBase
 
         var distance = sink - transform.position;
         // deadSinkSpeed is divided by 100, like the other speeds here. Returns true once the
-        // player has reached y.
+        // distance left is no more than one step's length, so the player has reached y.
         var speed = distance.normalized * deadSinkSpeed * Time.deltaTime / 100;
 
-        var result = Mathf.Abs(distance.sqrMagnitude) <= Mathf.Abs(speed.sqrMagnitude);
+        var result = distance.magnitude <= deadSinkSpeed * Time.deltaTime / 100;
 
         if (result)
             transform.position = sink;

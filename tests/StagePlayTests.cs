@@ -168,13 +168,12 @@ public class StagePlayTests
 	}
 
 	[Fact]
-	public void J5_DeathWithoutABossPlaysTheGameOverAndLeavesRebornHealsAFifthAndRunsOn()
+	public void J5_DeathWithoutABossPlaysTheGameOverAndLeavesAfterTheGameOverTime()
 	{
 		LoadGame();
 		Host.Run(1.2f);
 		var player = Object.FindObjectOfType<MyPlayer>();
-		var life = Object.FindObjectOfType<Life>();
-		life.Damage(40);
+		Object.FindObjectOfType<Life>().Damage(40);
 
 		Assert.True(Chase<Enemy1>(() => !player.IsAlive));
 		float progress = GameScene.Progress;
@@ -183,19 +182,34 @@ public class StagePlayTests
 		Assert.Contains("animator: PlayerImage SetTrigger Dead", Host.Shown);
 		Assert.True(GameObject.Find("PlayerFilter") != null);
 
-		Object.FindObjectOfType<PlayerManager>().Reborn();
-		Assert.Equal(10, life.CurrentLife);
-		Finger(0, 1);
-		Host.Run(1);
-		Near(new Vector3(0, 1, 0), player.transform.position);
-		Assert.Equal(progress, GameScene.Progress);
-
 		// The game over time (3 s) after the death, back to the map.
-		Host.Run(1.9f);
+		Host.Run(2.9f);
+		Assert.Equal(progress, GameScene.Progress);
 		Assert.DoesNotContain("scene: Map", Host.Shown);
 		Host.Run(0.2f);
 		Assert.Contains("scene: Map", Host.Shown);
 		Assert.Equal(PlayerStageStatus.Play, PlayerData.LoadStage(1));
+	}
+
+	[Fact]
+	public void J5_RebornDuringTheGameOverWaitHealsAFifthAndPlaysOn()
+	{
+		LoadGame();
+		Host.Run(1.2f);
+		var player = Object.FindObjectOfType<MyPlayer>();
+		var life = Object.FindObjectOfType<Life>();
+		life.Damage(life.CurrentLife);
+		Host.Run(1);
+		float progress = GameScene.Progress;
+
+		Object.FindObjectOfType<PlayerManager>().Reborn();
+		Assert.Equal(10, life.CurrentLife);
+		Finger(0, 1);
+		Host.Run(3);
+		Near(new Vector3(0, 1, 0), player.transform.position);
+		Assert.True(GameScene.IsPlay);
+		Assert.InRange(GameScene.Progress, progress + 290, progress + 300);
+		Assert.DoesNotContain("scene: Map", Host.Shown);
 	}
 
 	[Fact]
@@ -309,21 +323,34 @@ public class StagePlayTests
 		Assert.Contains("sound: Button1", Host.Shown);
 		Assert.True(RunUntil(() => boss.transform.position.x >= -3.5f, 3));
 
-		// On game over it opens, the player sinks to its bite point and is eaten, then the map.
+		// In the way of a lunge, its mouth kills the player at once: game over, it opens and eats, then the map.
 		var player = Object.FindObjectOfType<MyPlayer>();
-		Scenes.Set(friend, "damageRate", 1f);
-		Finger(1.5f, 1);
-		Host.Run(0.5f);
-		var life = Object.FindObjectOfType<Life>();
-		life.Damage(life.CurrentLife - 1);
-		Assert.True(RunUntil(() => !player.IsAlive, 30));
+		Finger(1, 0);
+		Assert.True(RunUntil(() => !player.IsAlive, 15));
+		Assert.False(MyPlayer.Continue);
+		Assert.Equal(0, player.HitBossCount);
+		Assert.Contains("sound: GameOver", Host.Shown);
 		Assert.Contains("animator: b_1 SetTrigger Open", Host.Shown);
-		float y = player.transform.position.y;
-		Host.Step();
-		Assert.True(player.transform.position.y < y || y == 0);
 		Assert.True(RunUntil(() => player == null, 8));
 		Assert.Contains("animator: b_1 SetTrigger Eat", Host.Shown);
 		Assert.DoesNotContain("scene: Map", Host.Shown);
+		Assert.True(RunUntil(() => Host.Shown.Contains("scene: Map"), 5));
+
+		// A death at the top edge: the player sinks to the bite point and is eaten all the same.
+		Host.SetMouseButton(0, false);
+		LoadGame(2);
+		Host.Run(1.2f);
+		player = Object.FindObjectOfType<MyPlayer>();
+		Finger(1.5f, 2.25f);
+		Host.Run(1);
+		Assert.Equal(2.1f, player.transform.position.y, 2);
+		Host.Shown.Clear();
+		var life = Object.FindObjectOfType<Life>();
+		life.Damage(life.CurrentLife);
+		Host.Step();
+		Assert.True(player.transform.position.y < 2.1f);
+		Assert.True(RunUntil(() => player == null, 8));
+		Assert.Contains("animator: b_1 SetTrigger Eat", Host.Shown);
 		Assert.True(RunUntil(() => Host.Shown.Contains("scene: Map"), 5));
 	}
 
