@@ -100,6 +100,7 @@ public static partial class Scenes
 		Set( playerManager, "camera", camera );
 		Set( playerManager, "area", playArea );
 		Set( playerManager, "filter", filter );
+		ScaleAdjuster( canvas, player.gameObject.GetComponentsInChildren<SpriteRenderer>( true )[0] );
 
 		// Enemies: each row's own prefab under the template's parent; the template (off) only reads X and Y.
 		GameObject enemyTemplate = Make( "EnemyTemplate", stage, 0, 0, 0, 1, 1, false );
@@ -128,7 +129,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The player: starts left of the screen and swims in to its opening target; a body box (hits and
-	/// pickups) and an air circle (walls), each with a ColliderEvent; the image that blinks; its life.
+	/// pickups) and an air circle (walls), each with a ColliderEvent; the image (blank, 128 x 64) that
+	/// blinks; its life.
 	/// </summary>
 	private static MyPlayer MakePlayer(Transform manager, Image gauge, Text starText)
 	{
@@ -138,7 +140,7 @@ public static partial class Scenes
 		MyPlayer player = playerObject.AddComponent<MyPlayer>();
 
 		GameObject image = Make( "PlayerImage", t, 0, 0, 0 );
-		image.AddComponent<SpriteRenderer>();
+		image.AddComponent<SpriteRenderer>().sprite = Sprite.Create( new Texture2D( 128, 64 ), new Rect( 0, 0, 128, 64 ), new Vector2( 0.5f, 0.5f ) );
 		Animator animator = image.AddComponent<Animator>();
 
 		GameObject body = Make( "PlayerBody", t, 0, 0, 0 );
@@ -268,6 +270,23 @@ public static partial class Scenes
 		lava.AddComponent<SpriteRenderer>();
 		Circle( lava, 0.15f );
 		return lava.AddComponent<Lava>();
+	}
+
+	/// <summary>
+	/// The player image's scale panel under the meter: a slider (0–200 %, its On Value Changed calls
+	/// Adjust), the rate and the image's size.
+	/// </summary>
+	private static void ScaleAdjuster(Transform canvas, SpriteRenderer image)
+	{
+		Transform panel = Make( "PlayerImageScaleAdjuster", canvas, 0, -500, 0 ).transform;
+		Slider slider = Make( "PlayerImageScaleSlider", panel, 0, 0, 0 ).AddComponent<Slider>();
+		slider.maxValue = 200;
+		PlayerImageScaleAdjuster adjuster = panel.gameObject.AddComponent<PlayerImageScaleAdjuster>();
+		Set( adjuster, "sprite", image );
+		Set( adjuster, "slider", slider );
+		Set( adjuster, "rate", Label( "PlayerImageScaleRate", panel, -250, 0, string.Empty ) );
+		Set( adjuster, "sizeX", Label( "PlayerImageScaleX", panel, 150, 0, string.Empty ) );
+		Set( adjuster, "sizeY", Label( "PlayerImageScaleY", panel, 250, 0, string.Empty ) );
 	}
 
 	/// <summary>

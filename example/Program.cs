@@ -2,10 +2,12 @@
 // It registers the scenes (Scenes.cs), loads the first one, runs frames and reads typed lines of input:
 //   wait SECONDS | step [FRAMES] | click NAME | press X Y [BUTTON] | move X Y | release [BUTTON]
 //   touches X1 Y1 X2 Y2 ... (none: lift) | key KEYCODE | call NAME METHOD [ARG] | show NAME
-//   active NAME on|off | native NAME METHOD VALUE (a native dialog's button: UnitySendMessage) | scene NAME | quit
+//   active NAME on|off | native NAME METHOD VALUE (a native dialog's button: UnitySendMessage) | scene NAME
+//   slide NAME VALUE (a drag that sets a slider's value) | quit
 // and prints what the engine shows (log, scene loads, sounds, dialogs, URLs, server requests).
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -14,6 +16,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		// A device keeps the app's data across starts: one folder for the example (under XDG_DATA_HOME).
+		Host.PersistentDataPath = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-example")).FullName;
 		Scenes.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene(args.Length > 0 ? args[0] : "Map");
 		Host.Step();
@@ -112,6 +116,10 @@ public static class Program
 			break;
 		case "show":
 			Show(Find(w[1]));
+			break;
+		case "slide":
+			Find(w[1]).GetComponent<UnityEngine.UI.Slider>().value = F(w[2]);
+			Host.Step();
 			break;
 		case "scene":
 			UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);

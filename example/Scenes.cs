@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Cross.Android;
 using Cross.SQLite;
 
 public static partial class Scenes
@@ -54,7 +55,8 @@ public static partial class Scenes
 	#region シーン
 
 	/// <summary>
-	/// The map: background, the camera with the screen's UI under it (scaled with the zoom), five stage buttons.
+	/// The map: background, the camera with the screen's UI under it (scaled with the zoom), five stage buttons,
+	/// the server's notice.
 	/// </summary>
 	private static void BuildMap()
 	{
@@ -99,6 +101,24 @@ public static partial class Scenes
 
 		GameObject cacheView = Make( "CacheView", ui, 2.4f, 5.2f, 5 );
 		Set( cacheView.AddComponent<CacheView>(), "cache", Label( "CacheText", cacheView.transform, 0, 0, "0" ) );
+
+		// Beside it, the Facebook page button: its pearl image (the first click's reward) flies to the CacheView.
+		GameObject incentiveObject = Make( "ToFacebookPageIncentive", ui, 2.4f, 4.4f, 5 );
+		GameObject pearl = Make( "IncentivePearl", incentiveObject.transform, 0, 0, 0 );
+		pearl.AddComponent<Image>();
+		ToTargetVectorAnimationVersionPearl flight = Set( pearl.AddComponent<ToTargetVectorAnimationVersionPearl>(), "target", cacheView );
+		Set( flight, "time", 1f );
+		ToFacebookPageIncentive incentive = incentiveObject.AddComponent<ToFacebookPageIncentive>();
+		Set( incentive, "url", "https://example.com/facebook" );
+		Set( incentive, "incentiveValue", 30 );
+		Set( incentive, "incentiveImage", flight );
+		Set( incentive, "targetPearl", cacheView );
+		Set( incentive, "spawnSpan", 0.1f );
+
+		// The server's notice for this map (its id 2 in the server's data), shown when the map opens.
+		ServerDataDialogNormal notice = Make( "ServerDataDialog", null, 0, 0, 0 ).AddComponent<ServerDataDialogNormal>();
+		Set( notice, "dialogId", (DialogId)2 );
+		Set( notice, "onEnable", true );
 
 		// The debug panel DebugActiveButton hides and shows; StageDataView in it switches itself off outside debug builds.
 		GameObject debugPanel = Make( "DebugPanel", ui, 0, 0, 5 );

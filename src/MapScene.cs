@@ -37,6 +37,12 @@ public class MapScene : SceneBase
 	{
 		base.Initialize();
 
+		// 未登録ならユーザー登録し、generate id を保存する
+		if ( string.IsNullOrEmpty( Utility.GenerateId ) )
+		{
+			Service.UserRegister( user => Utility.GenerateId = user.generateId );
+		}
+
 		TextAsset textAsset = Resources.Load( "Image/Background/map", typeof( TextAsset ) ) as TextAsset;
 		background.material.mainTexture = textAsset.bytes.ToTexture2D();
 

@@ -315,18 +315,20 @@ public class SdkJobsTests : IDisposable
 	[Fact]
 	public void TheBackKeyCountsOnAndroidOnlyAndOnceASecond()
 	{
+		// The quit dialog's calls (the map's notice is a dialog too).
+		string quit = Dialog + "17301543, 確認";
 		Load("Map");
 		Key(KeyCode.Escape);
 		Key(KeyCode.Escape);
-		Assert.Equal(1, Count(Host.AndroidCalls, Dialog));
+		Assert.Equal(1, Count(Host.AndroidCalls, quit));
 		Host.Run(1);
 		Key(KeyCode.Escape);
-		Assert.Equal(2, Count(Host.AndroidCalls, Dialog));
+		Assert.Equal(2, Count(Host.AndroidCalls, quit));
 
 		Host.Run(1);
 		Host.Platform = RuntimePlatform.LinuxPlayer;
 		Key(KeyCode.Escape);
-		Assert.Equal(2, Count(Host.AndroidCalls, Dialog));
+		Assert.Equal(2, Count(Host.AndroidCalls, quit));
 	}
 
 	[Fact]

@@ -169,6 +169,20 @@ public class ServerJobsTests
 	}
 
 	[Fact]
+	public void TheMapRegistersAUserOnlyWhileTheGenerateIdIsEmpty()
+	{
+		int mark = Mark();
+		Scenes.Register();
+		Load("Map");
+		Until(() => !string.IsNullOrEmpty(Utility.GenerateId));
+		Assert.True(TestServer.Server.Users.ContainsKey(Utility.GenerateId));
+
+		Load("Map");
+		Host.Run(0.5f);
+		Assert.Single(Since(mark), r => r.StartsWith("user/register"));
+	}
+
+	[Fact]
 	public void RegisterReferrerTypeSendsTheFileAndDeletesIt()
 	{
 		Utility.GenerateId = "referred";

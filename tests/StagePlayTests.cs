@@ -284,6 +284,25 @@ public class StagePlayTests
 	}
 
 	[Fact]
+	public void J6_StagesThreeToFiveStartedFromTheMapPlayToTheirClear()
+	{
+		Scenes.Register();
+		for (int stage = 3; stage <= 5; stage++)
+		{
+			Host.SetMouseButton(0, false);
+			Host.Shown.Clear();
+			GameScene.ChangeScene(stage, SceneEffectName.Fade, SceneEffectName.Fade);
+			Host.Run(1.2f);
+			Scenes.Set(Object.FindObjectOfType<FriendManager>(), "damageRate", 0f);
+			// Up and right of the boss's lunges.
+			Finger(1.5f, 1);
+			Assert.True(RunUntil(() => Host.Shown.Contains("scene: Map"), 50));
+			Assert.Contains("animator: PlayerImage SetTrigger Clear", Host.Shown);
+			Assert.Equal(PlayerStageStatus.Release, PlayerData.LoadStage(stage + 1));
+		}
+	}
+
+	[Fact]
 	public void J7_TheBossOfTheRowComesInLungesAfterTheEyeFaltersAfterAFriendlyAndEatsThePlayer()
 	{
 		LoadGame(2);

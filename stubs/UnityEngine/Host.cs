@@ -41,7 +41,14 @@ namespace UnityEngine
 
 		public static string AssetsPath { get; } = FindAssets();
 
-		public static string PersistentDataPath { get; set; } = NewTempFolder();
+		private static string persistentDataPath;
+
+		/// <summary>A new temporary folder unless the host sets one (made when first asked for).</summary>
+		public static string PersistentDataPath
+		{
+			get { return persistentDataPath ?? (persistentDataPath = NewTempFolder()); }
+			set { persistentDataPath = value; }
+		}
 
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
