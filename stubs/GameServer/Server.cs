@@ -1,7 +1,8 @@
 // Stand-in for the game's servers (the "rest" web services that Cross.Service, Cross.FacebookService,
 // Cross.TwitterService and Cross.PlayStatus call). It is not a rebuild of them: a plain HTTP listener that the
-// game reaches through http_proxy, keeps users in memory, records the other calls, and answers main data,
-// notices and server time from data.json.
+// game reaches through http_proxy, keeps users in memory (and, given a users file, in that JSON file: read at
+// start, written after each change), records the other calls, and answers main data, notices and server time
+// from data.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +51,7 @@ namespace GameServer
 
 		private readonly int port;
 		private readonly Dictionary<string, User> users = new Dictionary<string, User>();
+		private readonly string usersPath;
 		private JsonObject data;
 		private HttpListener listener;
 		private Thread thread;
@@ -78,16 +80,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// With the data.json next to the executable.
+		/// With dataPath's main data, else the data.json next to the executable; users kept in usersPath when
+		/// given, else only in memory.
 		/// </summary>
-		public Server(int port) : this(port, Path.Combine(AppContext.BaseDirectory, "data.json"))
-		{
-		}
-
-		public Server(int port, string dataPath)
+		public Server(int port, string dataPath = null, string usersPath = null)
 		{
 			this.port = port;
-			data = JsonNode.Parse(File.ReadAllText(dataPath)).AsObject();
+			data = JsonNode.Parse(File.ReadAllText(dataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"))).AsObject();
+			this.usersPath = usersPath;
+			if (usersPath != null && File.Exists(usersPath))
+				users = JsonSerializer.Deserialize<Dictionary<string, User>>(File.ReadAllText(usersPath), jsonOptions);
 		}
 
 		#region lifetime
@@ -299,6 +301,7 @@ namespace GameServer
 				};
 				Touch(created, now);
 				users[created.generateId] = created;
+				SaveUsers();
 				return Serialize(created);
 			}
 
@@ -339,7 +342,14 @@ namespace GameServer
 					break;
 			}
 			Touch(user, now);
+			SaveUsers();
 			return Serialize(user);
+		}
+
+		private void SaveUsers()
+		{
+			if (usersPath != null)
+				File.WriteAllText(usersPath, JsonSerializer.Serialize(users, jsonOptions));
 		}
 
 		private static void Touch(User user, string now)
