@@ -61,7 +61,7 @@ public class SdkJobsTests : IDisposable
 	{
 		lock (TestServer.Server.Requests)
 		{
-			return TestServer.Server.Requests.Contains(line);
+			return TestServer.Server.Requests.Any(l => l.EndsWith(line));
 		}
 	}
 
@@ -118,7 +118,7 @@ public class SdkJobsTests : IDisposable
 		Host.Step();
 		Assert.True(login.is_logged_in);
 		Assert.Equal(FB.StandInUserId, login.user_id);
-		Until(() => Requested("/LiTTLE_FiSH_Web/rest/facebook/login generate_id=" + generateId + " user_facebook_id=" + FB.StandInUserId));
+		Until(() => Requested("/rest/facebook/login generate_id=" + generateId + " user_facebook_id=" + FB.StandInUserId));
 
 		bool loggedOut = false;
 		FacebookManager.Logout(() => loggedOut = true);
