@@ -100,6 +100,13 @@ public class ChapterView : MonoBehaviour
 			return;
 		}
 
+		// Opened again while it still moves: it first comes back to rest, so the full-size pose
+		// below is read at rest and the timer starts from 0.
+		if (_update != null)
+		{
+			CloseFinish();
+		}
+
 		SoundManager.PlaySe(Se.Button1);
 
 		this.StoryData = storyData;

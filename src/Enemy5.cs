@@ -44,9 +44,9 @@ public class Enemy5 : EnemyBase
         base.Initialize(stageDto, myPlayer, putArea, moveArea, screenArea);
 
         _update = IdleUpdate;
-        // Starting _time at the idle length makes the LaunchUpdate call below switch straight into
+        // Starting _time at the launch length makes the LaunchUpdate call below switch straight into
         // idle.
-        _time = Idle.y;
+        _time = Launch.y;
 
         // Runs one launch step at once to pick the first idle target; it also shifts x by one
         // frame's launch move.

@@ -272,6 +272,8 @@ public class MapCamera : LifecycleBase
 			Input.touches.Length == 2 )
 		{
 			_flickSpeed = Vector3.zero;
+			// The drag starts anew once one finger is left.
+			_oldFlickPosition = null;
 
 			Switch( Swipe );
 		}
@@ -432,9 +434,7 @@ public class MapCamera : LifecycleBase
 			return Vector2.zero;
 		}
 
-		// Uses width minus x, which differs from the true pixel width when the rect does not start
-		// at 0.
-		return new Vector2( Screen.width * (camera.rect.width - camera.rect.x), Screen.height * (camera.rect.height - camera.rect.y) );
+		return new Vector2( Screen.width * camera.rect.width, Screen.height * camera.rect.height );
 	}
 
 	#endregion

@@ -451,8 +451,10 @@ public class MyPlayer : StageElementBase
     {
         base.Clear();
 
-        // Clearing move stops Idle and Run from doing anything, and Speed then reads 0.
+        // Clearing move stops Idle and Run from doing anything, and Speed then reads 0; touches
+        // no longer reach TouchDown and TouchUp, which would switch away from the clear.
         move = null;
+        TouchTrigger = false;
         Switch(ClearCenterMove);
         life.Clear();
     }
@@ -524,7 +526,7 @@ public class MyPlayer : StageElementBase
         {
             SetTrigger(Trigger.Idle);
         }
-        else if (mode == Run)
+        else if (mode == Idle)
         {
             SetTrigger(Trigger.Idle);
         }
@@ -731,9 +733,8 @@ public class MyPlayer : StageElementBase
         var nearHit = new RaycastHit2D();
 
         const int maxAngle = 8; //何方向にレイを飛ばすか
-        // The step is PI/8, so the eight rays cover only the upper half-circle from 0 to 157.5
-        // degrees.
-        const float angle = Mathf.PI / maxAngle;
+        // The step is 2PI/8, so the eight rays go all round the circle, 45 degrees apart.
+        const float angle = Mathf.PI * 2 / maxAngle;
 
         for (var i = 0; i < maxAngle; i++)
         {

@@ -132,7 +132,7 @@ public abstract class PutManagerBase : StageElementManagerBase
 
             // Keeps spawning while the next entry has the same X, so items sharing a column appear
             // in the same frame.
-            if (last != null && last.X == status.X)
+            if (last == null || last.X == status.X)
                 Spawn(progress, line, element, status, ref statusList, i, ref elementList);
         }
     }

@@ -160,19 +160,9 @@ public class StoryView : LifecycleBase
 		{
 			FrontAlpha = 0;
 
+			// The slide now shown stays its time; AutoPlay then finishes after the last.
 			_isComplete = NextPage();
-			if ( _isComplete == true )
-			{
-				Switch( null );
-				if ( _finish != null )
-				{
-					_finish();
-				}
-			}
-			else
-			{
-				Switch( AutoPlay );
-			}
+			Switch( AutoPlay );
 		}
 		else
 		{

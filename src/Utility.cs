@@ -21,7 +21,7 @@ public static class Utility
 	/// </summary>
 	public static string AdvertisingId
 	{
-		get { return Cross.Android.UserData.DeviceModel; }
+		get { return Cross.Android.UserData.AdvertisingId; }
 	}
 
 	private const string GenerateIdFile = "GenerateId.txt";

@@ -142,6 +142,20 @@ public class ScreensTests
 		Drag(new Vector2(10, 10), new Vector2(600, 1100), 1);
 		inside();
 		Assert.Equal(MapY / 2, camera.orthographicSize, 3);
+
+		// A pinch in the middle of a drag: the finger left after it drags on from where it is.
+		Host.MousePosition = new Vector2(320, 568);
+		Host.SetMouseButton(0, true);
+		Host.Step();
+		Host.SetMouseButton(1, true);
+		Host.MousePosition = new Vector2(320, 900);
+		Host.Run(0.3f);
+		Host.SetMouseButton(1, false);
+		Host.Step();
+		Vector3 afterPinch = camera.transform.position;
+		Host.Step();
+		Host.SetMouseButton(0, false);
+		Assert.Equal(afterPinch, camera.transform.position);
 	}
 
 	[Fact]
@@ -214,7 +228,7 @@ public class ScreensTests
 		Assert.Equal((int)Cross.Service.UserProgress.StoryStart, TestServer.Server.Users[user.generateId].int01);
 
 		// Three slides of 3 s: the first a second longer, half a second of fade between them.
-		Host.Run(7.3f);
+		Host.Run(10.3f);
 		Assert.NotNull(Find("StoryView"));
 		Host.Run(0.5f);
 		Assert.Null(Find("StoryView"));
@@ -256,6 +270,10 @@ public class ScreensTests
 
 		Host.Run(0.8f);
 		Assert.Same(second, front.material.mainTexture);
+		Assert.Equal(0, finished);
+		// The last slide stays its time too.
+		Host.Run(1f);
+		Assert.Same(third, front.material.mainTexture);
 		Assert.Equal(0, finished);
 		Host.Run(10f);
 		Assert.Same(third, front.material.mainTexture);
@@ -307,6 +325,12 @@ public class ScreensTests
 		chapter.SendMessage("Close");
 		Host.Run(0.25f);
 		Assert.InRange(chapter.transform.localScale.x, 2.6f, 6.3f);
+		// Opened again while it closes, it still grows to its full size.
+		Click("ChapterButton2");
+		Host.Run(0.6f);
+		Assert.Equal(new Vector3(6.4f, 11.36f, 1), chapter.transform.localScale);
+		chapter.SendMessage("Close");
+		Host.Run(0.25f);
 		Host.Run(0.35f);
 		Assert.False(chapter.activeSelf);
 	}

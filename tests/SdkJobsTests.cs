@@ -220,8 +220,12 @@ public class SdkJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void BadJsonDeserializesToNull()
+	public void EachResultDeserializesItsOwnTextAndBadJsonToNull()
 	{
+		var first = new FBResult("{\"user_id\":\"1\"}");
+		Assert.Equal("1", first.Deserialize().user_id);
+		Assert.Equal("2", FBResultCustom.Deserialize("{\"user_id\":\"2\"}").user_id);
+		Assert.Equal("1", first.Deserialize().user_id);
 		Assert.Null(FBResultCustom.Deserialize(new FBResult("{\"is_logged_in\":")));
 	}
 

@@ -152,6 +152,13 @@ public class ServerJobsTests
 			"history/addStageHistoryPlay stageId=3 stageVer=2 playTime=40 resultType=1 int01=1 int02=2 int03=3 int04=4 int05=5",
 			"history/updateStageHistoryContinue stageId=3 stageVer=2",
 		}, Since(mark));
+
+		// A login the server refuses keeps the cached user.
+		mark = Mark();
+		Service.UserLogin("unknown", null);
+		Until(() => Since(mark).Count == 1);
+		Host.Run(0.2f);
+		Assert.Equal("Nemo", Service.User.userName);
 	}
 
 	[Fact]

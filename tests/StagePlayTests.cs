@@ -261,6 +261,9 @@ public class StagePlayTests
 				Assert.False(GameScene.IsPlay);
 				Assert.InRange(GameScene.Progress, 3000, 3004);
 				Assert.Equal(400f, marker.localPosition.x, 3);
+				// A tap during the clear changes nothing.
+				Finger(0, 0);
+				Host.Step();
 			}
 			if (player != null && player.CurrentMode != null && player.CurrentMode.Method.Name == "ClearFrameOut")
 			{
@@ -471,6 +474,13 @@ public class StagePlayTests
 			Host.Step();
 		}
 		Assert.Equal(2.1f, player.transform.position.y, 3);
+		// So does the band below (to y -2.6), pushing downward.
+		for (int i = 1; i <= 45; i++)
+		{
+			Finger(2.1f, 2.3f - i * 0.1f);
+			Host.Step();
+		}
+		Assert.Equal(-2.1f, player.transform.position.y, 3);
 		Assert.Equal(50, Object.FindObjectOfType<Life>().CurrentLife);
 	}
 

@@ -20,8 +20,8 @@ namespace Cross
 			}
 
 			// The same result object, matched by reference, returns the cached parse without
-			// reading its text again.
-			if( tFBResult == result )
+			// parsing again while the cached text is still its own.
+			if( tFBResult == result && tJson == result.Text )
 			{
 				return tFacebookResult;
 			}

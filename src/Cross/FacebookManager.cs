@@ -716,7 +716,8 @@ namespace Cross
 
 				GetPicture(facebookId[i], type, r);
 
-				while (pending)
+				// GetPicture answers nothing once logged out, so the wait ends there too.
+				while (pending && FB.IsLoggedIn)
 				{
 					yield return null;
 				}

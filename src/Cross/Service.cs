@@ -282,7 +282,7 @@ namespace Cross
 					result (User);
 			};
 			
-			return UserRegister (null, null, success);
+			return UserRegister (success, null, null);
 		}
 		
 		/// <summary>
@@ -356,7 +356,7 @@ namespace Cross
 					result (User);
 			};
 			
-			return UserLogin (generateId, appVer, null, null, success);
+			return UserLogin (generateId, appVer, success, null, null);
 		}
 
 		/// <summary>
@@ -424,7 +424,7 @@ namespace Cross
 					result (User);
 			};
 			
-			return UpdateUserName (userName, null, null, success);
+			return UpdateUserName (userName, success, null, null);
 		}
 		
 		/// <summary>
@@ -491,7 +491,7 @@ namespace Cross
 					result (User);
 			};
 			
-			return UpdateCountryCode (countryCode, null, null, success);
+			return UpdateCountryCode (countryCode, success, null, null);
 		}
 		
 		/// <summary>

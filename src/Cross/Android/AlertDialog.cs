@@ -177,12 +177,12 @@ namespace Cross.Android {
 
 			string p = string.Empty;
 
-			// Extra params are joined with Split; a null entry adds only a separator, e.g. {1,
-			// null, 3} gives "1__3".
+			// Extra params are joined with Split; a null entry stands as an empty field, e.g. {1,
+			// null, 3} gives "1__3" and {null, 3} gives "_3".
 			if (null != @params && @params.Length > 0) {
 				for (int i = 0, length = @params.Length; i < length; ++i) {
-					if (null == @params[i]) { p += Split; }
-					else if (string.IsNullOrEmpty(p)) { p += @params[i].ToString(); }
+					if (null == @params[i]) { if (0 < i) { p += Split; } }
+					else if (0 == i) { p += @params[i].ToString(); }
 					else { p+= Split + @params[i].ToString(); }
 				}
 			}

@@ -30,6 +30,14 @@ namespace Cross.Android
 		}
 
 		/// <summary>
+		/// 広告ID
+		/// </summary>
+		public static string AdvertisingId
+		{
+			get { return CallStatic<string>("getAdvertisingId"); }
+		}
+
+		/// <summary>
 		/// 端末のモデル名
 		/// </summary>
 		public static string DeviceModel

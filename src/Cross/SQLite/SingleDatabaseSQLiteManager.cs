@@ -88,7 +88,11 @@ namespace Cross.SQLite
 
             if(Sqlite3.sqlite3_open(databaseFileCopyPath, out db) != Sqlite3.SQLITE_OK)
 			{
-            	// Cleared so that a later Open is not rejected as "already open".
+            	// Closed and cleared so that a later Open is not rejected as "already open".
+            	if (db != null)
+            	{
+            		Sqlite3.sqlite3_close(db);
+            	}
             	db = null;
 				throw new IOException("Error with opening database " + filename + " !");
 			}
