@@ -97,10 +97,10 @@ public class CoreRulesTests
 		Assert.Equal(new[] { (1, 0, 1), (1, 1, 4), (2, 0, 6) },
 			groups.Select(s => (s.master.Stage, s.master.When, s.master.Image)));
 
-		var before = MainDatabaseController.Story.Load(1, 0);
+		var before = MainDatabaseController.Story.Load(1, GameScene.StoryBefore);
 		Assert.Equal(new[] { 1, 2, 3 }, before.Select(s => s.master.Image));
 		Assert.All(before, s => Assert.Equal(3, s.master.Time));
-		Assert.Empty(MainDatabaseController.Story.Load(2, 1));
+		Assert.Empty(MainDatabaseController.Story.Load(2, GameScene.StoryAfter));
 
 		var boss = MainDatabaseController.Stage.Load(2).Single(s => s.master.Type == (int)StageType.Boss);
 		Assert.Equal((1, 1, 20), (boss.master.Int01, boss.master.Int02, boss.master.Int03));

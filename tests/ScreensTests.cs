@@ -69,7 +69,7 @@ public class ScreensTests
 		return Find<Text>(name).text;
 	}
 
-	#region J1, J2: the map and the stage dialog
+	#region The map and the stage dialog
 
 	[Fact]
 	public void MapOpensOnTheCurrentStageZoomsInOpensTheReleasedStageOnceAndTouchCanBeCancelled()
@@ -214,7 +214,7 @@ public class ScreensTests
 
 	#endregion
 
-	#region J3: the story
+	#region The story
 
 	[Fact]
 	public void StoryPlaysItsSlidesReportsProgressThenLoadsTheTargetAndNoRowsLoadAtOnce()
@@ -290,7 +290,7 @@ public class ScreensTests
 
 	#endregion
 
-	#region J4: the gallery
+	#region The gallery
 
 	[Fact]
 	public void GalleryShowsReachedChaptersPlaysAChapterStoryUntilATapAndClosesAChapterBack()
@@ -337,7 +337,7 @@ public class ScreensTests
 
 	#endregion
 
-	#region J8: saved progress
+	#region Saved progress
 
 	[Fact]
 	public void ProgressIsSavedAndReadBackAfterARestart()
@@ -375,7 +375,7 @@ public class ScreensTests
 
 	#endregion
 
-	#region J9: debug panels
+	#region Debug panels
 
 	[Fact]
 	public void DebugPanelHidesAndRemembersStageDataListsAndReleasesAndCacheShowsPearls()

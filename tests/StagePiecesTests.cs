@@ -79,7 +79,7 @@ public class StagePiecesTests
 		var enemy = new GameObject("kobanzame").AddComponent<Enemy8>();
 		Scenes.Set(enemy, "wait", 1f);
 		Scenes.Set(enemy, "speed", 200f);
-		var dto = new StageDto { master = new StageDto.Master { Int03 = 10, Int04 = 8 } };
+		var dto = new StageDto { master = new StageDto.Master { Int03 = 10, Int04 = (int)EnemyName.Kobanzame1 } };
 		enemy.Initialize(dto, myPlayer, null, null, null);
 		enemy.transform.SetParent(boss.transform);
 		enemy.transform.position = new Vector3(5, 1, 0);

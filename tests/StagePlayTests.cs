@@ -8,7 +8,7 @@ using static TestSetup;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Stage play: the Game scene as the example builds it (J5 the player, J6 the stage, J7 the boss), and the
+/// Stage play: the Game scene as the example builds it (the player, the stage, the boss), and the
 /// rules they rest on: the player's moves and walls, PutManagerBase, Enemy2/5/6, the boss's approach cycle.
 /// The screen maps 100 pixels to a unit around (320, 568); the play area is x -1.6..3, y -2.3..2.3.
 /// </summary>
@@ -106,10 +106,10 @@ public class StagePlayTests
 
 	#endregion
 
-	#region Jobs through the Game scene
+	#region Through the Game scene
 
 	[Fact]
-	public void J5_ThePlayerSwimsInFollowsTheFingerPicksUpIsHurtBlinksAndHeals()
+	public void ThePlayerSwimsInFollowsTheFingerPicksUpIsHurtBlinksAndHeals()
 	{
 		LoadGame();
 		Host.Run(0.5f);
@@ -168,7 +168,7 @@ public class StagePlayTests
 	}
 
 	[Fact]
-	public void J5_DeathWithoutABossPlaysTheGameOverAndLeavesAfterTheGameOverTime()
+	public void DeathWithoutABossPlaysTheGameOverAndLeavesAfterTheGameOverTime()
 	{
 		LoadGame();
 		Host.Run(1.2f);
@@ -192,7 +192,7 @@ public class StagePlayTests
 	}
 
 	[Fact]
-	public void J5_RebornDuringTheGameOverWaitHealsAFifthAndPlaysOn()
+	public void RebornDuringTheGameOverWaitHealsAFifthAndPlaysOn()
 	{
 		LoadGame();
 		Host.Run(1.2f);
@@ -213,7 +213,7 @@ public class StagePlayTests
 	}
 
 	[Fact]
-	public void J6_TheStageBringsItsRowsInScrollsFillsTheMeterAndClearsSavingStarsAndReleasingTheNext()
+	public void TheStageBringsItsRowsInScrollsFillsTheMeterAndClearsSavingStarsAndReleasingTheNext()
 	{
 		LoadGame();
 		Host.Step();
@@ -280,14 +280,14 @@ public class StagePlayTests
 		Near(new Vector3(0.7f, 0.01f, 0), centre);
 		Assert.InRange(outX, 4.5f, 5);
 		Assert.Contains("scene: Story", Host.Shown);
-		Assert.Equal((PlayerStageStatus)4, PlayerData.LoadStage(1));
+		Assert.Equal(PlayerStageStatus.Clear1, PlayerData.LoadStage(1));
 		Assert.Equal(PlayerStageStatus.Release, PlayerData.LoadStage(2));
 		Assert.Equal(2, PlayerData.LoadCurrentStage());
 		Assert.True(MapScene.ReleaseNextStage);
 	}
 
 	[Fact]
-	public void J6_StagesThreeToFiveStartedFromTheMapPlayToTheirClear()
+	public void StagesThreeToFiveStartedFromTheMapPlayToTheirClear()
 	{
 		Scenes.Register();
 		for (int stage = 3; stage <= 5; stage++)
@@ -306,7 +306,7 @@ public class StagePlayTests
 	}
 
 	[Fact]
-	public void J7_TheBossOfTheRowComesInLungesAfterTheEyeFaltersAfterAFriendlyAndEatsThePlayer()
+	public void TheBossOfTheRowComesInLungesAfterTheEyeFaltersAfterAFriendlyAndEatsThePlayer()
 	{
 		LoadGame(2);
 		Host.Step();
@@ -616,7 +616,7 @@ public class StagePlayTests
 		Scenes.Set(manager, "moveArea", move);
 		Scenes.Set(manager, "screenArea", screen);
 		SetProgress(0);
-		manager.Initialize(new StageDto { master = new StageDto.Master { Int01 = 2, Int02 = 2, Int03 = 20 } }, new[] { Row(0, 0, 10, 8) }, null);
+		manager.Initialize(new StageDto { master = new StageDto.Master { Int01 = 2, Int02 = 2, Int03 = 20 } }, new[] { Row(0, 0, 10, (int)EnemyName.Kobanzame1) }, null);
 		var boss = manager.Boss;
 		var rider = Object.FindObjectOfType<Enemy8>();
 		var eye = boss.BossMaterial.Eye.gameObject;

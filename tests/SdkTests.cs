@@ -14,15 +14,15 @@ using Xunit;
 using static TestSetup;
 
 /// <summary>
-/// J11–J14 and J18–J20: Facebook, ads, the Android bridges, Twitter, the database manager, asset lists and
+/// Facebook, ads, the Android bridges, Twitter, the database manager, asset lists and
 /// one-of-a-kind objects, through the Cross objects the example's scenes hold (example/CrossObjects.cs:
 /// a Japanese Android device, Twitter installed).
 /// </summary>
-public class SdkJobsTests : IDisposable
+public class SdkTests : IDisposable
 {
 	private const string Dialog = "com.obveza.utility.Dialog.show(";
 
-	public SdkJobsTests()
+	public SdkTests()
 	{
 		Host.Reset();
 		Host.Output = null;
@@ -102,7 +102,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J11 Facebook
+	#region Facebook
 
 	[Fact]
 	public void FacebookInitLoginReachesTheServerAndLogoutWaits()
@@ -231,7 +231,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J12 ads
+	#region Ads
 
 	[Fact]
 	public void AdsAtTheMainDataRateShowOneAndAnswerItsResult()
@@ -287,7 +287,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J13 Android
+	#region Android
 
 	[Fact]
 	public void BackKeyOpensTheQuitDialogInTheDeviceLanguage()
@@ -359,7 +359,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J14 Twitter
+	#region Twitter
 
 	[Fact]
 	public void TweetOpensTheUrlSchemeAndIsReportedElseNotInstalledIsShown()
@@ -377,7 +377,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J18 database
+	#region Database
 
 	private static int Exec(SingleDatabaseSQLiteManager manager, string sql)
 	{
@@ -433,7 +433,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J19 asset lists
+	#region Asset lists
 
 	[Fact]
 	public void AssetListsFindATextureByName()
@@ -455,7 +455,7 @@ public class SdkJobsTests : IDisposable
 
 	#endregion
 
-	#region J20 one of a kind
+	#region One of a kind
 
 	[Fact]
 	public void UniqueGameobjectKeepsTheFirstAcrossSceneLoads()

@@ -10,12 +10,12 @@ using Xunit;
 using static TestSetup;
 
 /// <summary>
-/// The game server's calls (J10), the server notices (J15), the Facebook page incentive (J16) and play
-/// timing (J17), through the game's code against the server stand-in.
+/// The game server's calls, the server notices, the Facebook page incentive and play
+/// timing, through the game's code against the server stand-in.
 /// </summary>
-public class ServerJobsTests
+public class ServerTests
 {
-	public ServerJobsTests()
+	public ServerTests()
 	{
 		Host.Reset();
 		Host.Output = null;
@@ -88,10 +88,10 @@ public class ServerJobsTests
 
 	#endregion
 
-	#region J10 Service
+	#region Service
 
 	[Fact]
-	public void J10_ServiceCallsReachTheServerAndHandBackParsedAnswers()
+	public void ServiceCallsReachTheServerAndHandBackParsedAnswers()
 	{
 		int mark = Mark();
 		var user = Register();
@@ -247,10 +247,10 @@ public class ServerJobsTests
 
 	#endregion
 
-	#region J15 notices
+	#region Notices
 
 	[Fact]
-	public void J15_NoticeShowsCountsDownAndItsButtonsOpenTheUrlOrQuit()
+	public void NoticeShowsCountsDownAndItsButtonsOpenTheUrlOrQuit()
 	{
 		var notice = Notice(2);
 		Assert.Equal(new[] { "com.obveza.utility.Dialog.show(0, アップデート, 新しいバージョンがあります。, 更新する, notice, LeftButtonListner, "
@@ -314,10 +314,10 @@ public class ServerJobsTests
 
 	#endregion
 
-	#region J16 Facebook page incentive
+	#region Facebook page incentive
 
 	[Fact]
-	public void J16_FirstClickGrantsPearlsEverywhereAndSendsThemFlying()
+	public void FirstClickGrantsPearlsEverywhereAndSendsThemFlying()
 	{
 		var user = Register();
 		var stored = TestServer.Server.Users[user.generateId];
@@ -366,10 +366,10 @@ public class ServerJobsTests
 
 	#endregion
 
-	#region J17 play timing
+	#region Play timing
 
 	[Fact]
-	public void J17_PlayTimeHoldsWhilePausedAndFinishSendsOneHistory()
+	public void PlayTimeHoldsWhilePausedAndFinishSendsOneHistory()
 	{
 		Utility.GenerateId = "player-17";
 		var status = new GameObject("status").AddComponent<Timed>();
