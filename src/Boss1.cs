@@ -4,9 +4,6 @@ using UnityEngine;
 /// Boss behaviour comes from BossBase; this class only supplies its data path.
 /// </summary>
 public class Boss1 : BossBase {
-	public Boss1() {
-	}
-
 
 	public override string BossParameterPath {
 		get {

@@ -12,10 +12,10 @@ public abstract class BossBase : StageElementBase
     protected StageDto _stageDto;
     protected Vector3 InitializePosition;
     protected float _approachInitializePosition;
-    protected float _approachSpan;
+    protected float _approachStartProgress;
     protected float _approachEyeTime;
     protected float _approachSpeedUp;
-    protected float _approachTrget;
+    protected float _approachTarget;
 
     public abstract string BossParameterPath { get; }
 
@@ -163,11 +163,11 @@ public abstract class BossBase : StageElementBase
     public virtual void PlayApproach()
     {
         _approachInitializePosition = IdlePosition.x;
-        _approachSpan = GameScene.Progress + Random.Range(BossParameter.approach.span.x, BossParameter.approach.span.y);
+        _approachStartProgress = GameScene.Progress + Random.Range(BossParameter.approach.span.x, BossParameter.approach.span.y);
         // speedUp.x and range are percentages of screen width measured from the left edge: a range
         // of 50 on a 10-wide screen from Left 0 gives a target x of 5.
         _approachSpeedUp = ScreenArea.Left + BossParameter.approach.speedUp.x / 100 * ScreenArea.Size.x;
-        _approachTrget = ScreenArea.Left + ScreenArea.Size.x * BossParameter.approach.range / 100;
+        _approachTarget = ScreenArea.Left + ScreenArea.Size.x * BossParameter.approach.range / 100;
 
         if (Kobanzame != null)
         {
@@ -189,7 +189,7 @@ public abstract class BossBase : StageElementBase
 
     protected virtual void ApproachIdle()
     {
-        if (_approachSpan <= GameScene.Progress)
+        if (_approachStartProgress <= GameScene.Progress)
         {
             // コバンザメが動作中ならアプローチ開始しない
             if (Kobanzame != null)
@@ -282,10 +282,10 @@ public abstract class BossBase : StageElementBase
             transform.position += Vector3.right * BossParameter.approach.speed * GameScene.WorldSpeed * Time.deltaTime;
         }
 
-        if (_approachTrget <= transform.position.x)
+        if (_approachTarget <= transform.position.x)
         {
             // 調整
-            transform.SetPositionX(_approachTrget);
+            transform.SetPositionX(_approachTarget);
 
             Switch(ApproachReturn);
         }

@@ -55,13 +55,13 @@ public class ColliderEvent : MonoBehaviour
     }
 
 
-    private void OnTriggerEnter2D(Collider2D collider2D)
+    private void OnTriggerEnter2D(Collider2D other)
     {
-        onTriggerEnter2D(this.collider2D, collider2D);
+        onTriggerEnter2D(this.collider2D, other);
     }
 
-    private void OnTriggerStay2D(Collider2D collider2D)
+    private void OnTriggerStay2D(Collider2D other)
     {
-        onTriggerStay2D(this.collider2D, collider2D);
+        onTriggerStay2D(this.collider2D, other);
     }
 }

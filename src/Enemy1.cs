@@ -15,13 +15,13 @@ public class Enemy1 : EnemyBase
     protected float move;
 
 
-    protected float origine;
+    protected float origin;
 
     public override void Initialize(StageDto stageDto, MyPlayer myPlayer, Area putArea, Area moveArea, Area screenArea)
     {
         base.Initialize(stageDto, myPlayer, putArea, moveArea, screenArea);
         
-        origine = transform.position.y;
+        origin = transform.position.y;
     }
 
 
@@ -38,6 +38,6 @@ public class Enemy1 : EnemyBase
         // ｙ方向の移動距離
         float y = sin * move / 100;
 
-        transform.SetPositionY(origine + y);
+        transform.SetPositionY(origin + y);
     }
 }

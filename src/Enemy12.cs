@@ -16,7 +16,7 @@ public class Enemy12 : EnemyBase
     protected float scale;
 
 
-    protected float origine;
+    protected float origin;
 
     public override void Initialize(StageDto stageDto, MyPlayer myPlayer, Area putArea, Area moveArea, Area screenArea)
     {
@@ -24,7 +24,7 @@ public class Enemy12 : EnemyBase
         
         // Stores the world scale but writes it back as local scale while briefly unparented, where
         // the two are equal.
-        origine = transform.lossyScale.y;
+        origin = transform.lossyScale.y;
     }
 
 
@@ -42,13 +42,13 @@ public class Enemy12 : EnemyBase
         float y = sin * scale / 100;
 
         //スプライトの座標軸が中心なので
-        Transform parent = transform.transform.parent;
+        Transform parent = transform.parent;
         // Unparenting briefly lets the local scale be written in world terms, free of the parent's
         // scale.
-        transform.transform.SetParent(null);
+        transform.SetParent(null);
 
-        transform.SetLocalScaleY(origine + y);
+        transform.SetLocalScaleY(origin + y);
 
-        transform.transform.SetParent(parent);
+        transform.SetParent(parent);
     }
 }

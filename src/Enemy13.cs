@@ -55,7 +55,7 @@ public class Enemy13 : Enemy5
     protected void LeaveUpdate()
     {
         // 離脱移動
-        float move = Leave.x * UnityEngine.Time.deltaTime / Leave.y;
+        float move = Leave.x * Time.deltaTime / Leave.y;
         transform.AddPositionX(move);
 
         // 進行度

@@ -26,7 +26,7 @@ public class Enemy2 : EnemyBase
     }
 
 
-    protected float _origine;
+    protected float _origin;
 
     /// <summary>
     /// Holds the previous frame's cos, to detect when the half-cycle changes.
@@ -47,7 +47,7 @@ public class Enemy2 : EnemyBase
     {
         base.Initialize(stageDto, myPlayer, putArea, moveArea, screenArea);
 
-        _origine = transform.position.y;
+        _origin = transform.position.y;
         AdjustHeight();
     }
 
@@ -56,7 +56,7 @@ public class Enemy2 : EnemyBase
     {
         base.Scroll();
 
-        _time += UnityEngine.Time.deltaTime * _sign;
+        _time += Time.deltaTime * _sign;
 
         // 周期
         float periodic = _time / time * 4;
@@ -77,7 +77,7 @@ public class Enemy2 : EnemyBase
 
             if (_cos >= 0f)
             {
-                _origine += (_offset - y);
+                _origin += (_offset - y);
             }
         }
         else
@@ -86,11 +86,11 @@ public class Enemy2 : EnemyBase
 
             if (_cos < 0f)
             {
-                _origine += (_offset - y);
+                _origin += (_offset - y);
             }
         }
 
-        transform.SetPositionY(_origine + y);
+        transform.SetPositionY(_origin + y);
 
         _cos = cos;
         _offset = y;

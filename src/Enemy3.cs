@@ -51,6 +51,6 @@ public class Enemy3 : EnemyBase
             AddLifecycle(instance);
         }
 
-        _span += UnityEngine.Time.deltaTime;
+        _span += Time.deltaTime;
     }
 }

@@ -32,7 +32,7 @@ public class Enemy5 : EnemyBase
     }
 
 
-    protected float _idleTaeget;
+    protected float _idleTarget;
 
     protected System.Action _update;
 
@@ -70,14 +70,14 @@ public class Enemy5 : EnemyBase
     protected void IdleUpdate()
     {
         Transition(Idle, LaunchUpdate);
-        float move = _idleTaeget - transform.position.y;
+        float move = _idleTarget - transform.position.y;
 
         // The step is clamped so the enemy stops exactly on the target instead of overshooting.
-        float distance = Idle.x * UnityEngine.Time.deltaTime / Idle.y;
+        float distance = Idle.x * Time.deltaTime / Idle.y;
 
         if (Mathf.Abs(move) < Mathf.Abs(distance))
         {
-            transform.SetPositionY(_idleTaeget);
+            transform.SetPositionY(_idleTarget);
         }
         else
         {
@@ -96,7 +96,7 @@ public class Enemy5 : EnemyBase
         var transition = Transition(Launch, IdleUpdate);
 
         // X方向に移動
-        float move = Launch.x * UnityEngine.Time.deltaTime / Launch.y;
+        float move = Launch.x * Time.deltaTime / Launch.y;
 
         transform.AddPositionX(-move);
 
@@ -104,22 +104,22 @@ public class Enemy5 : EnemyBase
         if (transition)
         {
             // 移動先決定
-            float offset = transform.position.y + Idle.x;
-            float minus = transform.position.y - Idle.x;
+            float upperTarget = transform.position.y + Idle.x;
+            float lowerTarget = transform.position.y - Idle.x;
 
             // The enemy moves away from whichever MoveArea edge it would cross; when neither is
             // crossed it steps toward the player's height.
-            if (offset > MoveArea.Top)
+            if (upperTarget > MoveArea.Top)
             {
-                _idleTaeget = minus;
+                _idleTarget = lowerTarget;
             }
-            else if (minus < MoveArea.Bottom)
+            else if (lowerTarget < MoveArea.Bottom)
             {
-                _idleTaeget = offset;
+                _idleTarget = upperTarget;
             }
             else if (MyPlayer != null)
             {
-                _idleTaeget = (transform.position.y < MyPlayer.transform.position.y) ? offset : minus;
+                _idleTarget = (transform.position.y < MyPlayer.transform.position.y) ? upperTarget : lowerTarget;
             }
         }
     }
@@ -128,7 +128,7 @@ public class Enemy5 : EnemyBase
     protected bool Transition(Vector2 move, System.Action next)
     {
         // Shared by both phases: the state switches once _time reaches move.y, and _time resets.
-        _time += UnityEngine.Time.deltaTime;
+        _time += Time.deltaTime;
 
         bool ret = move.y <= _time;
 

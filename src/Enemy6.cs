@@ -81,10 +81,10 @@ public class Enemy6 : EnemyBase
             Vector2 direction = (MyPlayer.transform.position - transform.position).normalized;
 
             // Speed scales with the player's speed, the world speed and this enemy's own Speed.
-            Vector2 move = direction * MyPlayer.Speed * UnityEngine.Time.deltaTime * GameScene.WorldSpeed * this.Speed;
+            Vector2 move = direction * MyPlayer.Speed * Time.deltaTime * GameScene.WorldSpeed * this.Speed;
 
             transform.position += (Vector3)move;
-            _time -= UnityEngine.Time.deltaTime;
+            _time -= Time.deltaTime;
         }
     }
 
@@ -102,7 +102,7 @@ public class Enemy6 : EnemyBase
         }
         else
         {
-            _time -= UnityEngine.Time.deltaTime;
+            _time -= Time.deltaTime;
         }
     }
 }

@@ -48,7 +48,7 @@ public class Enemy8 : EnemyBase
 
     protected void Wait()
     {
-        _time += UnityEngine.Time.deltaTime;
+        _time += Time.deltaTime;
 
         if (_time < wait || MyPlayer == null)
         {
@@ -92,7 +92,7 @@ public class Enemy8 : EnemyBase
     protected bool Step(Vector3 from, Vector3 target, out Vector3 position)
     {
         float distance = Vector3.Distance(from, target);
-        float move = speed / 100 * UnityEngine.Time.deltaTime;
+        float move = speed / 100 * Time.deltaTime;
 
         if (distance <= move)
         {

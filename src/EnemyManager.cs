@@ -39,11 +39,11 @@ public class EnemyManager : PutManagerBase
     /// The template only gives X and Y; each row is spawned from its own kind's prefab, under the
     /// template's parent.
     /// </summary>
-    protected override PutElementBase CreateElement(PutElementBase @base, StageDto stageDto)
+    protected override PutElementBase CreateElement(PutElementBase template, StageDto stageDto)
     {
         var enemy = ResourcesLoadEnemy<EnemyBase>(EnemyBase.GetEnemyName(stageDto));
 
-        enemy.transform.SetParent(@base.transform.parent, false);
+        enemy.transform.SetParent(template.transform.parent, false);
         enemy.Initialize(stageDto, myPlayer, putArea, moveArea, screenArea);
 
         AddLifecycle(enemy);

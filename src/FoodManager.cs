@@ -9,7 +9,7 @@ public class FoodManager : PutManagerBase
 
 	public override StageType StageType
 	{
-		get { return global::StageType.Food; }
+		get { return StageType.Food; }
 	}
 
 	#endregion

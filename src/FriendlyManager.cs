@@ -9,7 +9,7 @@ public class FriendlyManager : PutManagerBase
 
 	public override StageType StageType
 	{
-		get { return global::StageType.Friendly; }
+		get { return StageType.Friendly; }
 	}
 
 	#endregion

@@ -144,7 +144,7 @@ public class MyPlayer : StageElementBase
     /// <summary>
     ///     タップを始めた時間.
     /// </summary>
-    private float _releaseTime;
+    private float _touchDownTime;
 
     private Action _clear;
 
@@ -182,13 +182,13 @@ public class MyPlayer : StageElementBase
     }
 
     public override StageType StageType { get { return StageType.Player; } }
-    protected override Action InitializeMode { get { return Opning; } }
+    protected override Action InitializeMode { get { return Opening; } }
 
     /// <summary>
     ///     タップの現在位置.
     /// </summary>
     /// <value>The touch position.</value>
-    public Vector3 TapPosiotin { get; private set; }
+    public Vector3 TapPosition { get; private set; }
 
     /// <summary>
     /// Alive while life is above zero; Update, touch handling and both trigger handlers check this
@@ -297,7 +297,7 @@ public class MyPlayer : StageElementBase
         base.Update();
         // Recorded after the modes run, so Synchro sees this frame's tap and last frame's tap as
         // two separate values.
-        oldTapPosition = TapPosiotin;
+        oldTapPosition = TapPosition;
     }
 
     /// <summary>
@@ -317,7 +317,7 @@ public class MyPlayer : StageElementBase
         if (!Physics.Raycast(ray, out hit, float.PositiveInfinity) || area.Collider != hit.collider)
             return;
 
-        TapPosiotin = hit.point;
+        TapPosition = hit.point;
 
         if (Input.GetMouseButtonDown(0))
             TouchDown();
@@ -333,8 +333,8 @@ public class MyPlayer : StageElementBase
     /// </summary>
     public void TouchDown()
     {
-        _releaseTime = Time.realtimeSinceStartup;
-        oldTapPosition = TapPosiotin;
+        _touchDownTime = Time.realtimeSinceStartup;
+        oldTapPosition = TapPosition;
         move.Initialize();
         Switch(Run);
     }
@@ -353,7 +353,7 @@ public class MyPlayer : StageElementBase
     {
         // A release within releaseTime seconds of touch-down counts as a tap. Real time is used,
         // so time scale does not affect the check.
-        if (Time.realtimeSinceStartup - _releaseTime <= releaseTime)
+        if (Time.realtimeSinceStartup - _touchDownTime <= releaseTime)
             Tap();
 
         Switch(Idle);
@@ -396,7 +396,7 @@ public class MyPlayer : StageElementBase
     /// <summary>
     ///     オープニング演出.
     /// </summary>
-    private void Opning()
+    private void Opening()
     {
         // Moves toward the start marker at openingSpeed/100 units per second. Once the remaining
         // distance is no more than one step's length, input is enabled and play starts.
@@ -407,7 +407,7 @@ public class MyPlayer : StageElementBase
         if (vector.magnitude <= Time.deltaTime * openingSpeed / 100)
         {
             TouchTrigger = true;
-            TapPosiotin = transform.position;
+            TapPosition = transform.position;
             GameScene.IsPlay = true;
             Switch();
         }
@@ -432,7 +432,7 @@ public class MyPlayer : StageElementBase
         if (move == null)
             return;
 
-        if (!move.Run(TapPosiotin, oldTapPosition) || _invincible > 0)
+        if (!move.Run(TapPosition, oldTapPosition) || _invincible > 0)
             return;
 
         _invincible = invincible;
@@ -518,7 +518,7 @@ public class MyPlayer : StageElementBase
     }
     protected override Action Switch(Action mode)
     {
-        if (mode == Opning)
+        if (mode == Opening)
         {
             SetTrigger(Trigger.Idle);
         }
@@ -700,7 +700,7 @@ public class MyPlayer : StageElementBase
         // Pushes the player out of Object-layer colliders using the circle collider's radius.
         const LayerName layerName = LayerName.Object;
         var layerObject = LayerMask.NameToLayer(layerName.ToString());
-        var layer = 1 << layerObject;
+        var layerMask = 1 << layerObject;
 
         //otherのレイヤーが"Object"じゃないなら処理をスキップ
         if (other.gameObject.layer != layerObject)
@@ -721,12 +721,12 @@ public class MyPlayer : StageElementBase
         if (worldScale < checkOrigin.gameObject.transform.localScale.z)
             worldScale = checkOrigin.gameObject.transform.localScale.z;
 
-        var originTarget = checkOrigin.gameObject.transform.parent;
+        var originParent = checkOrigin.gameObject.transform.parent;
         checkOrigin.gameObject.transform.SetParent(null);
 
         var originRadius = checkOrigin.radius * worldScale;
 
-        checkOrigin.gameObject.transform.SetParent(originTarget);
+        checkOrigin.gameObject.transform.SetParent(originParent);
 
         //8方向にレイを飛ばし、一番短い物を格納用
         var direction = new Vector2();
@@ -740,16 +740,16 @@ public class MyPlayer : StageElementBase
         {
             var dir = new Vector2(Mathf.Cos(angle * i), Mathf.Sin(angle * i));
             // Rays start at the collider's centre and hit only the Object layer.
-            var ray = Physics2D.Raycast(origin.transform.position, dir, float.PositiveInfinity, layer);
+            var hit = Physics2D.Raycast(origin.transform.position, dir, float.PositiveInfinity, layerMask);
 
             //レイがhitしなければスキップ
-            if (ray.collider == null)
+            if (hit.collider == null)
                 continue;
 
             //距離が一番短いレイを更新、保存
-            if (nearHit.collider == null || nearHit.distance > ray.distance)
+            if (nearHit.collider == null || nearHit.distance > hit.distance)
             {
-                nearHit = ray;
+                nearHit = hit;
                 direction = dir;
             }
         }
@@ -883,9 +883,9 @@ public class MyPlayer : StageElementBase
         /// <summary>
         ///     タッチ時の動き方.
         /// </summary>
-        /// <param name="tapPosiotin">Target Vector.</param>
+        /// <param name="tapPosition">Target Vector.</param>
         /// <param name="oldTapPosition">Origin Vector.</param>
-        public virtual bool Run(Vector3 tapPosiotin, Vector3 oldTapPosition)
+        public virtual bool Run(Vector3 tapPosition, Vector3 oldTapPosition)
         {
             var result = AdjustPosition();
             Gravity();
@@ -939,20 +939,20 @@ public class MyPlayer : StageElementBase
     [Serializable]
     public class Follow : MoveBase
     {
-        public override bool Run(Vector3 tapPosiotin, Vector3 oldTapPosition)
+        public override bool Run(Vector3 tapPosition, Vector3 oldTapPosition)
         {
             //場所が反映されなかったので. z軸は無視する.
-            tapPosiotin.z = monoBehaviour.transform.position.z;
+            tapPosition.z = monoBehaviour.transform.position.z;
             // Z is matched first, so the distance and the move are only in the XY plane.
-            var distance = Vector3.Distance(tapPosiotin, monoBehaviour.transform.position);
+            var distance = Vector3.Distance(tapPosition, monoBehaviour.transform.position);
             var speed = Speed * Time.deltaTime * GameScene.WorldSpeed;
 
             // Snaps to the tap when within one step; otherwise Slerp moves a fraction
             // speed/distance of the way.
             if (distance - speed <= 0)
-                monoBehaviour.transform.position = tapPosiotin;
+                monoBehaviour.transform.position = tapPosition;
             else
-                monoBehaviour.transform.position = Vector3.Slerp(monoBehaviour.transform.position, tapPosiotin, speed / distance);
+                monoBehaviour.transform.position = Vector3.Slerp(monoBehaviour.transform.position, tapPosition, speed / distance);
 
             return AdjustPosition();
         }
@@ -969,11 +969,11 @@ public class MyPlayer : StageElementBase
     [Serializable]
     public class Synchro : MoveBase
     {
-        public override bool Run(Vector3 tapPosiotin, Vector3 oldTapPosition)
+        public override bool Run(Vector3 tapPosition, Vector3 oldTapPosition)
         {
             // Moves the player by the finger's change since last frame rather than toward the
             // finger.
-            var target = monoBehaviour.transform.position + (tapPosiotin - oldTapPosition);
+            var target = monoBehaviour.transform.position + (tapPosition - oldTapPosition);
             var distance = Vector3.Distance(monoBehaviour.transform.position, target);
             var speed = Speed * Time.deltaTime * GameScene.WorldSpeed;
 

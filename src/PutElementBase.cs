@@ -22,7 +22,7 @@ public abstract class PutElementBase : StageElementBase
 
     public virtual int X { get; private set; }
     public virtual int Y { get; private set; }
-    public virtual float Time { get; private set; }
+    public virtual float ScrollSpeed { get; private set; }
     public virtual float Speed { get { return jk; } private set { jk = value; } }
 
     public override void Initialize(StageDto stageDto)
@@ -31,16 +31,16 @@ public abstract class PutElementBase : StageElementBase
         X = stageDto.master.Int01;
         Y = stageDto.master.Int02;
         // The scroll speed is taken from jk once at Initialize; later changes to jk do not affect
-        // Time.
-        Time = jk;
+        // ScrollSpeed.
+        ScrollSpeed = jk;
         // Master values are stored times 100, so Int01 250 places the item at x 2.5.
         transform.localPosition = new Vector3(X / 100.0f, Y / 100.0f, transform.localPosition.z);
     }
 
     protected virtual void Scroll()
     {
-        // Moves left by Time units per second, scaled by world speed.
-        transform.AddLocalPositionX(UnityEngine.Time.deltaTime * -Time * GameScene.WorldSpeed);
+        // Moves left by ScrollSpeed units per second, scaled by world speed.
+        transform.AddLocalPositionX(UnityEngine.Time.deltaTime * -ScrollSpeed * GameScene.WorldSpeed);
     }
 
     public override void Finish()

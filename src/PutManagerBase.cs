@@ -141,10 +141,10 @@ public abstract class PutManagerBase : StageElementManagerBase
     {
     }
 
-    protected virtual PutElementBase CreateElement(PutElementBase @base, StageDto stageDto)
+    protected virtual PutElementBase CreateElement(PutElementBase template, StageDto stageDto)
     {
         // Each spawn clones the template and registers it in this manager's lifecycle.
-        var put = @base.gameObject.Clone<PutElementBase>();
+        var put = template.gameObject.Clone<PutElementBase>();
         put.Initialize(stageDto);
 
         this.AddLifecycle(put);

@@ -8,7 +8,7 @@ public class StarManager : PutManagerBase
 
 	public override StageType StageType
 	{
-		get { return global::StageType.Star; }
+		get { return StageType.Star; }
 	}
 
 	#endregion
