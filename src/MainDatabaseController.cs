@@ -17,7 +17,7 @@ public static class MainDatabaseController
 	/// <summary>
 	/// データベースの名前（Open のエラー表示用）
 	/// </summary>
-	private const string DatabaseName = "main" + SingleDatabaseSQLiteManager.DatabeseFileUnit;
+	private const string DatabaseName = "main" + SingleDatabaseSQLiteManager.DatabaseFileExtension;
 
 	#endregion
 

@@ -8,9 +8,9 @@ namespace Cross
 		/// <summary>
 		/// One-entry cache: the last result and JSON text map to the last parsed object.
 		/// </summary>
-		static FBResult tFBResult;
-		static string tJson;
-		static FacebookResult tFacebookResult = null;
+		static FBResult cachedFBResult;
+		static string cachedJson;
+		static FacebookResult cachedFacebookResult = null;
 
 		public static FacebookResult Deserialize( this FBResult result )
 		{
@@ -21,11 +21,11 @@ namespace Cross
 
 			// The same result object, matched by reference, returns the cached parse without
 			// parsing again while the cached text is still its own.
-			if( tFBResult == result && tJson == result.Text )
+			if( cachedFBResult == result && cachedJson == result.Text )
 			{
-				return tFacebookResult;
+				return cachedFacebookResult;
 			}
-			tFBResult = result;
+			cachedFBResult = result;
 
 			return Deserialize( result.Text );
 		}
@@ -37,23 +37,23 @@ namespace Cross
 				return null;
 			}
 
-			if( tJson == json )
+			if( cachedJson == json )
 			{
-				return tFacebookResult;
+				return cachedFacebookResult;
 			}
-			tJson = json;
+			cachedJson = json;
 
 			try
 			{
 				Debug.Log( json );
 				// Cleared first so a throwing parse never leaves the previous result in the cache.
-				tFacebookResult = null;
-				tFacebookResult = LitJson.JsonMapper.ToObject<FacebookResult>( json );
-				return tFacebookResult;
+				cachedFacebookResult = null;
+				cachedFacebookResult = LitJson.JsonMapper.ToObject<FacebookResult>( json );
+				return cachedFacebookResult;
 			}
 			catch
 			{
-				// Malformed JSON yields null, but tJson is already set, so the same text returns
+				// Malformed JSON yields null, but cachedJson is already set, so the same text returns
 				// null from cache afterwards.
 				return null;
 			}

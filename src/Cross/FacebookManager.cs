@@ -8,7 +8,7 @@ namespace Cross
 	// Facebook.
 	public class FacebookManager : Singleton<FacebookManager>
 	{
-		public const float LogoutTimout = 10;
+		public const float LogoutTimeout = 10;
 
 		// Status.
 		public enum Status
@@ -74,7 +74,7 @@ namespace Cross
 		{
 			get
 			{
-				return global::Utility.GenerateId;
+				return Utility.GenerateId;
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace Cross
 		// Current status.
 		private static Status status;
 
-		public static Status CurrntStatus
+		public static Status CurrentStatus
 		{
 			get
 			{
@@ -122,34 +122,34 @@ namespace Cross
 		{
 			get
 			{
-				if (Singleton<FacebookManager>.Instance == null)
+				if (Instance == null)
 				{
 					return string.Empty;
 				}
 
-				return Singleton<FacebookManager>.Instance.appUrl;
+				return Instance.appUrl;
 			}
 		}
 
 		// Get permission string.
 		private static string GetPermission()
 		{
-			if (Singleton<FacebookManager>.Instance == null
-				|| Singleton<FacebookManager>.Instance.permission == null
-				|| Singleton<FacebookManager>.Instance.permission.Length <= 0)
+			if (Instance == null
+				|| Instance.permission == null
+				|| Instance.permission.Length <= 0)
 			{
 				return string.Empty;
 			}
 			
-			string permission = Singleton<FacebookManager>.Instance.permission[0].ToString();
-			if (Singleton<FacebookManager>.Instance.permission.Length == 1)
+			string permission = Instance.permission[0].ToString();
+			if (Instance.permission.Length == 1)
 			{
 				return permission;
 			}
 			
-			for (int i = 1, imax = Singleton<FacebookManager>.Instance.permission.Length; i < imax; i++)
+			for (int i = 1, imax = Instance.permission.Length; i < imax; i++)
 			{
-				permission += ("," + Singleton<FacebookManager>.Instance.permission[i].ToString());
+				permission += ("," + Instance.permission[i].ToString());
 			}
 			
 			return permission;
@@ -275,7 +275,7 @@ namespace Cross
 		public static void Logout(Action result)
 		{
 			if (FB.IsLoggedIn
-				&& Singleton<FacebookManager>.Instance == null)
+				&& Instance == null)
 			{
 				Debug.LogError("Logout failured");
 				
@@ -296,7 +296,7 @@ namespace Cross
 
 			FB.Logout();
 
-			Singleton<FacebookManager>.Instance.StartCoroutine(LogoutThread(result));
+			Instance.StartCoroutine(LogoutThread(result));
 		}
 
 		private static IEnumerator LogoutThread(Action callback)
@@ -309,7 +309,7 @@ namespace Cross
 					break;
 				}
 
-				if (time >= LogoutTimout)
+				if (time >= LogoutTimeout)
 				{
 					Debug.LogError("Logout failured");
 
@@ -508,13 +508,13 @@ namespace Cross
 			{
 				if (fields.Length >= 2)
 				{
-					List<Fields> duplication = new List<Fields>();
+					List<Fields> distinctFields = new List<Fields>();
 					for (int i = 0, imax = fields.Length; i < imax; i++)
 					{
 						bool add = true;
-						for (int j = 0, jmax = duplication.Count; j < jmax; j++)
+						for (int j = 0, jmax = distinctFields.Count; j < jmax; j++)
 						{
-							if (duplication[j] == fields[i])
+							if (distinctFields[j] == fields[i])
 							{
 								add = false;
 
@@ -524,11 +524,11 @@ namespace Cross
 
 						if (add)
 						{
-							duplication.Add(fields[i]);
+							distinctFields.Add(fields[i]);
 						}
 					}
 
-					fields = duplication.ToArray();
+					fields = distinctFields.ToArray();
 				}
 
 				for (int i = 0, imax = fields.Length; i < imax; i++)
@@ -671,7 +671,7 @@ namespace Cross
 				return;
 			}
 
-			if (Singleton<FacebookManager>.Instance == null
+			if (Instance == null
 				|| facebookId == null
 				|| facebookId.Length <= 0)
 			{
@@ -683,7 +683,7 @@ namespace Cross
 				return;
 			}
 			
-			Singleton<FacebookManager>.Instance.StartCoroutine(GetPictureThread(type, result, facebookId));
+			Instance.StartCoroutine(GetPictureThread(type, result, facebookId));
 		}
 
 		// Get picture CoRoutine.
@@ -704,7 +704,7 @@ namespace Cross
 
 				bool pending = true;
 
-				System.Action<string, FBResult> r = delegate(string id, FBResult fbr)
+				System.Action<string, FBResult> onPicture = delegate(string id, FBResult fbr)
 				{
 					if (result != null)
 					{
@@ -714,7 +714,7 @@ namespace Cross
 					pending = false;
 				};
 
-				GetPicture(facebookId[i], type, r);
+				GetPicture(facebookId[i], type, onPicture);
 
 				// GetPicture answers nothing once logged out, so the wait ends there too.
 				while (pending && FB.IsLoggedIn)

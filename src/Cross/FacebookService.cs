@@ -9,45 +9,45 @@ namespace Cross
 	public static class FacebookService
 	{
 		// ログイン
-		public static JsonOperation Login(string deviceId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation Login(string generateId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/login", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/login", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId);
 			operation.Start();
 			
 			return operation;
 		}
 
 		// Inviteを登録する
-		public static JsonOperation Invite(string deviceId, string userFacebookId, int? type, string receiveFacebookId, int? countLimit, int? timeLimit, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation Invite(string generateId, string userFacebookId, int? type, string receiveFacebookId, int? countLimit, int? timeLimit, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/invite", success, failure, @finally, "type", type, "generate_id", deviceId, "user_facebook_id", userFacebookId, "receive_facebook_id", receiveFacebookId, "count_limit", countLimit, "time_limit", timeLimit);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/invite", success, failure, @finally, "type", type, "generate_id", generateId, "user_facebook_id", userFacebookId, "receive_facebook_id", receiveFacebookId, "count_limit", countLimit, "time_limit", timeLimit);
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 招待のリワード情報を入れる
-		public static JsonOperation ReflectInviteReward(string deviceId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation ReflectInviteReward(string generateId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/reflectInviteReward", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/reflectInviteReward", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId);
 			operation.Start();
 			
 			return operation;
 		}
 
 		// リワード未反映アイテム情報を取得する
-		public static JsonOperation LoadUnreflectedInviteList(string deviceId, string userFacebookId, int type, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation LoadUnreflectedInviteList(string generateId, string userFacebookId, int type, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/loadUnreflectedInviteList", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "type", type.ToString());
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/loadUnreflectedInviteList", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "type", type.ToString());
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 指定PKの招待リワードを反映する
-		public static JsonOperation ReflectInviteRewardOfRowId(string deviceId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally, params int[] rowId)
+		public static JsonOperation ReflectInviteRewardOfRowId(string generateId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally, params int[] rowId)
 		{
-			if (string.IsNullOrEmpty(deviceId)
+			if (string.IsNullOrEmpty(generateId)
 			    || string.IsNullOrEmpty(userFacebookId)
 			    || rowId == null
 			    || rowId.Length <= 0)
@@ -63,73 +63,73 @@ namespace Cross
 			
 			target = target.Remove(target.Length - 1);
 
-			return ReflectInviteRewardOfRowId(deviceId, userFacebookId, target, success, failure, @finally);
+			return ReflectInviteRewardOfRowId(generateId, userFacebookId, target, success, failure, @finally);
 		}
 		
-		public static JsonOperation ReflectInviteRewardOfRowId(string deviceId, string userFacebookId, string rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation ReflectInviteRewardOfRowId(string generateId, string userFacebookId, string rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			if (string.IsNullOrEmpty(deviceId)
+			if (string.IsNullOrEmpty(generateId)
 			    || string.IsNullOrEmpty(userFacebookId)
 			    || string.IsNullOrEmpty(rowId))
 			{
 				return null;
 			}
 			
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/reflectInviteRewardOfRowId", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "row_id", rowId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/reflectInviteRewardOfRowId", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "row_id", rowId);
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 贈りたいを登録する
-		public static JsonOperation RegisterPresentRequest(string deviceId, string userFacebookId, int type, string receiveFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation RegisterPresentRequest(string generateId, string userFacebookId, int type, string receiveFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/registerPresentRequest", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "type", type.ToString(), "receive_facebook_id", receiveFacebookId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/registerPresentRequest", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "type", type.ToString(), "receive_facebook_id", receiveFacebookId);
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 贈りたい情報を取る
-		public static JsonOperation GetRequestPresentList(string deviceId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation GetRequestPresentList(string generateId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/getRequestPresentList", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/getRequestPresentList", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId);
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 贈りたいを受け入れる
-		public static JsonOperation AdmitPresentRequest(string deviceId, string userFacebookId, int rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation AdmitPresentRequest(string generateId, string userFacebookId, int rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/admitPresentRequest", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "row_id", rowId.ToString());
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/admitPresentRequest", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "row_id", rowId.ToString());
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 贈られたもの情報を取る
-		public static JsonOperation GetAdmitPresentList(string deviceId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation GetAdmitPresentList(string generateId, string userFacebookId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/getAdmitPresentList", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId);
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/getAdmitPresentList", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId);
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// 贈られたものを受け取る
-		public static JsonOperation ReleasePresent(string deviceId, string userFacebookId, int rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation ReleasePresent(string generateId, string userFacebookId, int rowId, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/releasePresent", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "row_id", rowId.ToString());
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/releasePresent", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "row_id", rowId.ToString());
 			operation.Start();
 			
 			return operation;
 		}
 		
 		// Feed登録
-		public static JsonOperation Feed(string deviceId, string userFacebookId, int type, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
+		public static JsonOperation Feed(string generateId, string userFacebookId, int type, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> @finally)
 		{
-			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/feed", success, failure, @finally, "generate_id", deviceId, "user_facebook_id", userFacebookId, "type", type.ToString());
+			JsonOperation operation = JsonManager.Create("http://app.example:8080/LiTTLE_FiSH_Web/rest/facebook/feed", success, failure, @finally, "generate_id", generateId, "user_facebook_id", userFacebookId, "type", type.ToString());
 			operation.Start();
 			
 			return operation;

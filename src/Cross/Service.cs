@@ -981,13 +981,13 @@ namespace Cross
 
 			UserIntType type = UserIntType.Stage;
 			int progress = (int)userProgress;
-			string convertToKey = "Cross.Service.UpdateUserProgress";
+			string firstCallKey = "Cross.Service.UpdateUserProgress";
 
 			//初回限定が行われalready行われているかをチェックし、まだ行われていないのならセットとセーブをして
-			if (PlayerPrefs.GetInt (convertToKey, 0) == 0) {	
+			if (PlayerPrefs.GetInt (firstCallKey, 0) == 0) {	
 				// The flag is saved before the request is sent. If that first write fails, later
 				// calls go through the compare path.
-				PlayerPrefs.SetInt (convertToKey, 1);
+				PlayerPrefs.SetInt (firstCallKey, 1);
 				PlayerPrefs.Save ();
 				UpdateUserInt (type, progress);
 

@@ -80,13 +80,13 @@ namespace Cross
 
 		protected void Initialize()
 		{
-			Service.LoadMain(p =>
+			Service.LoadMain(main =>
 				{
 					// Ads turn on only when int01 is non-zero and int02 is positive; int02 becomes
 					// the percentage rate.
-					if(p != null && p.data != null && p.data[0] != null && p.data[0].int01 != null && p.data[0].int01 != 0 && p.data[0].int02 != null && p.data[0].int02 > 0)
+					if(main != null && main.data != null && main.data[0] != null && main.data[0].int01 != null && main.data[0].int01 != 0 && main.data[0].int02 != null && main.data[0].int02 > 0)
 					{
-						rate = (int)p.data[0].int02;
+						rate = (int)main.data[0].int02;
 						Advertisement.Initialize(appId,testMode);
 					}
 					else

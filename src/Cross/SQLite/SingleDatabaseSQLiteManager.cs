@@ -10,7 +10,7 @@ namespace Cross.SQLite
 	/// </summary>
 	public class SingleDatabaseSQLiteManager : MonoBehaviour
     {
-    	public const string DatabeseFileUnit = ".db";
+    	public const string DatabaseFileExtension = ".db";
 		public UnityEngine.Object databaseFile;
         public bool overwriteIfExists = false;
         
@@ -74,14 +74,14 @@ namespace Cross.SQLite
 				return;
 			}
 			
-			string databaseFilePath = Application.streamingAssetsPath + "/" + databaseFile.name + DatabeseFileUnit;
-			string databaseFileCopyPath = Application.persistentDataPath + "/" + databaseFile.name + DatabeseFileUnit;
+			string databaseFilePath = Application.streamingAssetsPath + "/" + databaseFile.name + DatabaseFileExtension;
+			string databaseFileCopyPath = Application.persistentDataPath + "/" + databaseFile.name + DatabaseFileExtension;
 			
-			bool isAlreadyIfExists = File.Exists(databaseFileCopyPath);
+			bool copyExists = File.Exists(databaseFileCopyPath);
 			
 			// The copy in persistent data is kept between runs unless overwriteIfExists is set, in
 			// which case it is replaced by the bundled file.
-			if (!isAlreadyIfExists || (isAlreadyIfExists && overwriteIfExists))
+			if (!copyExists || (copyExists && overwriteIfExists))
 			{
 				File.Copy(databaseFilePath, databaseFileCopyPath, true);
 			}
