@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class DebugActiveButton : MonoBehaviour, IPointerClickHandler
 {
-    private const string Active = "DebugActiveButton.active";
+    private const string ActiveKey = "DebugActiveButton.active";
 
     [SerializeField]
     private Text text;
@@ -18,7 +18,7 @@ public class DebugActiveButton : MonoBehaviour, IPointerClickHandler
     {
         // Stored inverted because ToggleActive flips it straight back, restoring the saved state;
         // the default 1 means shown.
-        active = PlayerPrefs.GetInt(Active, 1) == 0;
+        active = PlayerPrefs.GetInt(ActiveKey, 1) == 0;
 
         ToggleActive();
     }
@@ -51,7 +51,7 @@ public class DebugActiveButton : MonoBehaviour, IPointerClickHandler
 
         // The label names the action the next click will perform, so active shows the hide label.
         text.text = active ? "非表示" : "表示";
-        PlayerPrefs.SetInt(Active, active ? 1 : 0);
+        PlayerPrefs.SetInt(ActiveKey, active ? 1 : 0);
         PlayerPrefs.Save();
     }
 }

@@ -306,12 +306,12 @@ public class MapCamera : LifecycleBase
 	/// </summary>
 	private void Swipe()
 	{
-		Action<Vector2, Vector2> swipe = (a, b) =>
+		Action<Vector2, Vector2> swipe = (first, second) =>
 		{
 			// Distance is taken in screen pixels, before conversion.
-			float distance = Vector2.Distance( a, b );
-			a = ScreenPositionToAspectRate( a );
-			b = ScreenPositionToAspectRate( b );
+			float distance = Vector2.Distance( first, second );
+			first = ScreenPositionToAspectRate( first );
+			second = ScreenPositionToAspectRate( second );
 
 			if ( _oldSwipeDistance != null )
 			{
@@ -402,32 +402,32 @@ public class MapCamera : LifecycleBase
 			return Vector2.zero;
 		}
 
-		Vector2 pixcel = ViewportRectToScreenPixcel( camera );
+		Vector2 pixels = ViewportRectToScreenPixel( camera );
 		// A zero-size viewport would divide by zero, so zero is returned.
-		if ( pixcel.x == 0 ||
-			pixcel.y == 0 )
+		if ( pixels.x == 0 ||
+			pixels.y == 0 )
 		{
 			return Vector2.zero;
 		}
 
 		Vector2 aspect = adjust.Aspect;
-		return new Vector2( aspect.x * position.x / pixcel.x, aspect.y * position.y / pixcel.y );
+		return new Vector2( aspect.x * position.x / pixels.x, aspect.y * position.y / pixels.y );
 	}
 
 	/// <summary>
 	/// カメラの描画領域を画素数に変換
 	/// </summary>
 	/// <returns></returns>
-	private Vector2 ViewportRectToScreenPixcel()
+	private Vector2 ViewportRectToScreenPixel()
 	{
-		return ViewportRectToScreenPixcel( myCamera );
+		return ViewportRectToScreenPixel( myCamera );
 	}
 
 	/// <summary>
 	/// カメラの描画領域を画素数に変換
 	/// </summary>
 	/// <returns></returns>
-	private Vector2 ViewportRectToScreenPixcel(Camera camera)
+	private Vector2 ViewportRectToScreenPixel(Camera camera)
 	{
 		if ( camera == null )
 		{

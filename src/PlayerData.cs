@@ -16,8 +16,7 @@ public static class PlayerData
 		get
 		{
 			// A missing key reads as 0, so a fresh install gets the enum member whose value is 0.
-			PlayerOperation operation = (PlayerOperation)System.Enum.ToObject( typeof( PlayerOperation ), PlayerPrefs.GetInt( Key.Operation, 0 ) );
-			return operation;
+			return (PlayerOperation)System.Enum.ToObject( typeof( PlayerOperation ), PlayerPrefs.GetInt( Key.Operation, 0 ) );
 		}
 		set
 		{
@@ -109,9 +108,9 @@ public static class PlayerData
 	{
 		PlayerStageStatus status = LoadStage( stage );
 		int statusValue = (int)status;
-		// The stored status is 3 plus the star count, so 2 stars saves 5; the value is only
-		// raised, never lowered.
-		int newStatus   = 3 + star;
+		// The stored status is Clear0 plus the star count, so 2 stars saves Clear2; the value is
+		// only raised, never lowered.
+		int newStatus   = (int)PlayerStageStatus.Clear0 + star;
 		if ( statusValue < newStatus )
 		{
 			SaveStage( stage, (PlayerStageStatus)newStatus );
@@ -124,9 +123,9 @@ public static class PlayerData
 	public static int ReleaseStage(int stage)
 	{
 		PlayerStageStatus status = LoadStage( stage );
-		// Only a stage with status below 1 is set to Release, so a played or cleared stage is
-		// never sent back.
-		if ( (int)status < 1 )
+		// Only a stage with status below Release is set to Release, so a played or cleared stage
+		// is never sent back.
+		if ( status < PlayerStageStatus.Release )
 		{
 			// 解放
 			SaveStage( stage, PlayerStageStatus.Release );

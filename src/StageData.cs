@@ -103,9 +103,7 @@ public class StageData
 			return null;
 		}
 
-		Stage stage = new Stage();
-
-		return stage;
+		return new Stage();
 	}
 
 	/// <summary>
@@ -118,8 +116,6 @@ public class StageData
 			return string.Empty;
 		}
 
-		string source = string.Empty;
-
-		return source;
+		return string.Empty;
 	}
 }

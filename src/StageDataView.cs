@@ -40,8 +40,7 @@ public class StageDataView : MonoBehaviour
 	private void Start()
 	{
 		// Outside debug builds the view turns itself off.
-		bool isDebugMode = Debug.isDebugBuild;
-		if ( isDebugMode == true )
+		if ( Debug.isDebugBuild == true )
 		{
 			Refresh();
 		}

@@ -99,9 +99,9 @@ public class StageSelectDialog : LifecycleBase
 		transform.localScale = Vector3.zero;
 
 		PlayerStageStatus stageStatus = PlayerData.LoadStage( index );
-		// Stars come from status minus 3, as ClearStage stores them; a stage not cleared gives 0
-		// or less, so no stars show.
-		int star = (int)stageStatus - 3;
+		// Stars come from status minus Clear0, as ClearStage stores them; a stage not cleared
+		// gives 0 or less, so no stars show.
+		int star = (int)stageStatus - (int)PlayerStageStatus.Clear0;
 		Image[] stars = new Image[]
 			{
 				this.leftStar, this.centerStar, this.rightStar,

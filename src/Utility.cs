@@ -33,11 +33,11 @@ public static class Utility
 		{
 			// SaveStorageDirectory is joined by plain concatenation, so it must end in a
 			// separator.
-			string storageDirectory = SaveStorageDirectory + GenerateIdFile;
-			Debug.Log( "GenerateId Read : " + storageDirectory );
-			if ( System.IO.File.Exists( storageDirectory ) )
+			string generateIdPath = SaveStorageDirectory + GenerateIdFile;
+			Debug.Log( "GenerateId Read : " + generateIdPath );
+			if ( System.IO.File.Exists( generateIdPath ) )
 			{
-				using (System.IO.StreamReader sr = new System.IO.StreamReader( storageDirectory ))
+				using (System.IO.StreamReader sr = new System.IO.StreamReader( generateIdPath ))
 				{
 					generateId = sr.ReadToEnd();
 					sr.Close();
@@ -56,16 +56,16 @@ public static class Utility
 			{
 				value = string.Empty;
 			}
-			string storageDirectory = SaveStorageDirectory + GenerateIdFile;
+			string generateIdPath = SaveStorageDirectory + GenerateIdFile;
 
-			Debug.Log( "GenerateId Write : " + storageDirectory );
+			Debug.Log( "GenerateId Write : " + generateIdPath );
 			// The file is created first; if Create returns null, nothing is written.
-			System.IO.FileStream fs = Cross.FileCustom.Create( storageDirectory );
+			System.IO.FileStream fs = Cross.FileCustom.Create( generateIdPath );
 			if ( fs != null )
 			{
 				fs.Close();
 
-				using (System.IO.StreamWriter sw = new System.IO.StreamWriter( storageDirectory, false ))
+				using (System.IO.StreamWriter sw = new System.IO.StreamWriter( generateIdPath, false ))
 				{
 					int i = 0, c = value.Length;
 					for ( ; i < c; ++i )

@@ -107,30 +107,30 @@ namespace Cross.Android {
 
 			// A null button is sent as empty text, object name and method, which the native side
 			// receives as absent.
-			Paramater.Button i = null;
+			Paramater.Button button = null;
 
-			i = paramater.PositiveButton;
-			if (null != i) {
-				positiveText = i.Text;
-				positiveGameObject = i.GameObject;
-				positiveMethod = i.Method;
-				positiveValue = i.Value;
+			button = paramater.PositiveButton;
+			if (null != button) {
+				positiveText = button.Text;
+				positiveGameObject = button.GameObject;
+				positiveMethod = button.Method;
+				positiveValue = button.Value;
 			}
 
-			i = paramater.NeutralButton;
-			if (null != i) {
-				neutralText = i.Text;
-				neutralGameObject = i.GameObject;
-				neutralMethod = i.Method;
-				neutralValue = i.Value;
+			button = paramater.NeutralButton;
+			if (null != button) {
+				neutralText = button.Text;
+				neutralGameObject = button.GameObject;
+				neutralMethod = button.Method;
+				neutralValue = button.Value;
 			}
 
-			i = paramater.NegativeButton;
-			if (null != i) {
-				negativeText = i.Text;
-				negativeGameObject = i.GameObject;
-				negativeMethod = i.Method;
-				negativeValue = i.Value;
+			button = paramater.NegativeButton;
+			if (null != button) {
+				negativeText = button.Text;
+				negativeGameObject = button.GameObject;
+				negativeMethod = button.Method;
+				negativeValue = button.Value;
 			}
 
 			Show(
@@ -175,15 +175,15 @@ namespace Cross.Android {
 			if (Skip) { return; }
 			if (!ExistAndroidJavaObject) { return; }
 
-			string p = string.Empty;
+			string joinedParams = string.Empty;
 
 			// Extra params are joined with Split; a null entry stands as an empty field, e.g. {1,
 			// null, 3} gives "1__3" and {null, 3} gives "_3".
 			if (null != @params && @params.Length > 0) {
 				for (int i = 0, length = @params.Length; i < length; ++i) {
-					if (null == @params[i]) { if (0 < i) { p += Split; } }
-					else if (0 == i) { p += @params[i].ToString(); }
-					else { p+= Split + @params[i].ToString(); }
+					if (null == @params[i]) { if (0 < i) { joinedParams += Split; } }
+					else if (0 == i) { joinedParams += @params[i].ToString(); }
+					else { joinedParams += Split + @params[i].ToString(); }
 				}
 			}
 
@@ -205,7 +205,7 @@ namespace Cross.Android {
 					null == negativeGameObject ? string.Empty : negativeGameObject.name,
 					negativeMethod,
 					negativeValue,
-					p
+					joinedParams
 				);
 			} catch {
 			}

@@ -92,15 +92,15 @@ namespace Cross.Android {
 
 			List<DialogJsonObject.DialogDto> list = new List<DialogJsonObject.DialogDto>();
 
-			DialogJsonObject.DialogDto i;
+			DialogJsonObject.DialogDto dto;
 			for (int j = 0, jj = DialogJsonObject.list.Length; j < jj; ++j) {
-				i = DialogJsonObject.list[j];
-				if (null == i) { continue; }
-				if (null == i.id) { continue; }
+				dto = DialogJsonObject.list[j];
+				if (null == dto) { continue; }
+				if (null == dto.id) { continue; }
 				// Notices with a null id never match any DialogId.
-				if ((int)dialogId != i.id.Value) { continue; }
+				if ((int)dialogId != dto.id.Value) { continue; }
 
-				list.Add(i);
+				list.Add(dto);
 			}
 
 			return list;
@@ -209,8 +209,7 @@ namespace Cross.Android {
 
 				// A fresh id per showing lets button callbacks find the exact notice that was
 				// displayed.
-				System.Guid guid = System.Guid.NewGuid();
-				string id = guid.ToString();
+				string id = System.Guid.NewGuid().ToString();
 
 				_keyValue.Add(new KeyValue(id, dto));
 				
