@@ -47,86 +47,86 @@ public static class Program
 		return 0;
 	}
 
-	private static float F(string s)
+	private static float ParseFloat(string s)
 	{
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	private static void Command(string[] w)
+	private static void Command(string[] words)
 	{
-		switch (w[0])
+		switch (words[0])
 		{
 		case "wait":
-			Host.Run(F(w[1]));
+			Host.Run(ParseFloat(words[1]));
 			break;
 		case "step":
-			for (int i = 0, n = w.Length > 1 ? int.Parse(w[1]) : 1; i < n; i++)
+			for (int i = 0, n = words.Length > 1 ? int.Parse(words[1]) : 1; i < n; i++)
 			{
 				Host.Step();
 			}
 			break;
 		case "click":
-			Click(Find(w[1]));
+			Click(Find(words[1]));
 			Host.Step();
 			break;
 		case "press":
 		case "move":
-			Host.MousePosition = new Vector3(F(w[1]), F(w[2]), 0);
-			if (w[0] == "press")
+			Host.MousePosition = new Vector3(ParseFloat(words[1]), ParseFloat(words[2]), 0);
+			if (words[0] == "press")
 			{
-				Host.SetMouseButton(w.Length > 3 ? int.Parse(w[3]) : 0, true);
+				Host.SetMouseButton(words.Length > 3 ? int.Parse(words[3]) : 0, true);
 			}
 			Host.Step();
 			break;
 		case "release":
-			Host.SetMouseButton(w.Length > 1 ? int.Parse(w[1]) : 0, false);
+			Host.SetMouseButton(words.Length > 1 ? int.Parse(words[1]) : 0, false);
 			Host.Step();
 			break;
 		case "touches":
-			Host.Touches = Enumerable.Range(0, (w.Length - 1) / 2)
-				.Select(i => new Touch { fingerId = i, position = new Vector2(F(w[1 + i * 2]), F(w[2 + i * 2])), phase = TouchPhase.Moved })
+			Host.Touches = Enumerable.Range(0, (words.Length - 1) / 2)
+				.Select(i => new Touch { fingerId = i, position = new Vector2(ParseFloat(words[1 + i * 2]), ParseFloat(words[2 + i * 2])), phase = TouchPhase.Moved })
 				.ToArray();
 			Host.Step();
 			break;
 		case "key":
-			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
 			Host.SetKey(key, true);
 			Host.Step();
 			Host.SetKey(key, false);
 			Host.Step();
 			break;
 		case "call":
-			if (w.Length > 3)
+			if (words.Length > 3)
 			{
-				Find(w[1]).SendMessage(w[2], Argument(w[3]));
+				Find(words[1]).SendMessage(words[2], Argument(words[3]));
 			}
 			else
 			{
-				Find(w[1]).SendMessage(w[2]);
+				Find(words[1]).SendMessage(words[2]);
 			}
 			Host.Step();
 			break;
 		case "active":
-			Find(w[1]).SetActive(w[2] == "on");
+			Find(words[1]).SetActive(words[2] == "on");
 			Host.Step();
 			break;
 		case "native":
-			Host.UnitySendMessage(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : string.Empty);
+			Host.UnitySendMessage(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : string.Empty);
 			Host.Step();
 			break;
 		case "show":
-			Show(Find(w[1]));
+			Show(Find(words[1]));
 			break;
 		case "slide":
-			Find(w[1]).GetComponent<UnityEngine.UI.Slider>().value = F(w[2]);
+			Find(words[1]).GetComponent<UnityEngine.UI.Slider>().value = ParseFloat(words[2]);
 			Host.Step();
 			break;
 		case "scene":
-			UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
+			UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
 			Host.Step();
 			break;
 		default:
-			Console.WriteLine("unknown command: " + w[0]);
+			Console.WriteLine("unknown command: " + words[0]);
 			break;
 		}
 	}
